@@ -12,9 +12,10 @@ namespace UnityEngine {
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	// A GET, or a form POST. A coroutine that yields it waits for the answer within its next frame.
+	// A GET, or a form POST, connecting directly (no proxy). A coroutine that yields it waits for the
+	// answer within its next frame.
 	public class WWW {
-		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
 		byte[] body = new byte[0];
 
