@@ -1,0 +1,4 @@
+public class ArcadeHoopStageObjectScript : StageObjectScript {
+	public void AttachBossToHoop() {
+	}
+}

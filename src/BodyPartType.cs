@@ -1,0 +1,8 @@
+public enum BodyPartType {
+	Head,
+	Body,
+	LeftHand,
+	RightHand,
+	LeftFoot,
+	RightFoot
+}

@@ -1,0 +1,5 @@
+public class BossHandler {
+	public delegate void SpawnBossDelegate(BossID iBossID);
+
+	public static SpawnBossDelegate spawnBossDelegate;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraFollowScript : MonoBehaviour {
+	public float minY;
+	public float maxY;
+}

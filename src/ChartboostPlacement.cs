@@ -1,0 +1,9 @@
+public enum ChartboostPlacement {
+	BossDeath,
+	FreeCoin,
+	FreeDiamond,
+	MoreGames,
+	Announcement,
+	UpdateAnnouncement,
+	AnnouncementAds
+}

@@ -1,0 +1,4 @@
+public class ChestGame {
+    public const int TEMPLATE_COUNT = 3;
+    public const int CONTINUE_COUNT = 8;
+}

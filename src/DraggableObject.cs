@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DraggableObject : MonoBehaviour {
+	public bool isDraggable;
+	public bool isBeingDragged;
+}

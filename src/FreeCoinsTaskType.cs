@@ -1,0 +1,7 @@
+public enum FreeCoinsTaskType {
+	facebook,
+	twitter,
+	ghWebsite,
+	checkOutGames,
+	checkOutVideos
+}

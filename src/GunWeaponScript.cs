@@ -1,0 +1,3 @@
+public class GunWeaponScript : WeaponScript {
+	protected WoundID woundID;
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class IAPHandler {
+    public TimeSpan iapPromotionTimeLeft;
+    public bool isDoingFirstTimeBonus;
+}

@@ -1,0 +1,5 @@
+public enum IncomeType {
+	Ads,
+	Crown,
+	IAP
+}

@@ -1,0 +1,8 @@
+public enum ObjectiveState {
+	Hidden,
+	Locked,
+	Unlocked,
+	Showing,
+	Completed,
+	Collected
+}

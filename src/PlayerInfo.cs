@@ -1,0 +1,12 @@
+public class PlayerInfo : SaveFile {
+    public bool IsHacker() {
+        return isHacker;
+    }
+
+    public bool IsACheapPlayer() {
+        return totalIAPBought == 0;
+    }
+
+    public void IncrementObjectiveCount() {
+    }
+}

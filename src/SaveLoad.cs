@@ -1,0 +1,4 @@
+public class SaveLoad {
+    public static void WriteSaveFile(string iFileName, SaveFile iSaveFile) {
+    }
+}

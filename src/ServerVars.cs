@@ -1,0 +1,3 @@
+public class ServerVars : SaveFile {
+    public bool needToShowBattleRunAds;
+}

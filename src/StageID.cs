@@ -1,0 +1,7 @@
+public enum StageID {
+	HighSchool,
+	Spaceship,
+	Arcade,
+	FastFood,
+	FishMarket
+}

@@ -1,0 +1,7 @@
+public enum StageSavedVar {
+	PlaygroundSeasawPartCollect,
+	PlaygroundTestPylonFlicked,
+	HallwayWeaponPart,
+	HallwayLastGoodBundleVersion,
+	ArcadePinBallMech
+}

@@ -1,0 +1,6 @@
+public class WeaponInfo {
+	public delegate void UpdatedWeaponLevelDelegate(WeaponLevel iWeaponLevel);
+
+	public UpdatedWeaponLevelDelegate updatedWeaponLevelDelegate;
+	public WeaponLevel weaponLevel;
+}

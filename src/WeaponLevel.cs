@@ -1,0 +1,5 @@
+public enum WeaponLevel {
+	Locked,
+	Unlocked,
+	Maxed
+}

@@ -1,0 +1,6 @@
+public enum WoundID {
+	None,
+	Bruise,
+	Cut,
+	Swollen
+}

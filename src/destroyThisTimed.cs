@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class destroyThisTimed : MonoBehaviour {
+	public float destroyTime;
+}
