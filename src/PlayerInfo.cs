@@ -1,3 +1,6 @@
+/// <summary>
+/// The player's save.
+/// </summary>
 public class PlayerInfo : SaveFile {
     public bool IsHacker() {
         return isHacker;
@@ -8,5 +11,6 @@ public class PlayerInfo : SaveFile {
     }
 
     public void IncrementObjectiveCount() {
+        objectivesCompleted++;
     }
 }
