@@ -251,8 +251,9 @@ public class GameModel : MonoBehaviour {
     }
 
     public void UnlockObjective(ObjectiveID iObjectiveID) {
-        GetObjectiveInfo(iObjectiveID).UnlockObjective();
-        playerInfo.objectiveState[(int)iObjectiveID] = ObjectiveState.Unlocked;
+        ObjectiveInfo info = GetObjectiveInfo(iObjectiveID);
+        info.UnlockObjective();
+        playerInfo.objectiveState[(int)iObjectiveID] = info.objectiveState;
     }
 
     public void CompleteObjective(ObjectiveID iObjectiveID) {
