@@ -1,4 +1,13 @@
 public enum BossExpression {
 	Normal,
-	Angry
+	Angry,
+	Dead,
+	Chewing,
+	Laughing,
+	NeedCash,
+	Ouch,
+	Puking,
+	Surprised,
+	Twitching,
+	Waving
 }

@@ -1,6 +1,35 @@
 using UnityEngine;
 
+/// <summary>
+/// Keeps the boss's body in view vertically, between minY and maxY.
+/// </summary>
 public class CameraFollowScript : MonoBehaviour {
-	public float minY;
-	public float maxY;
+	public float minY = -0.5f;
+	public float maxY = 1f;
+
+	private Transform theTransform;
+	private float followY;
+
+	void Start() {
+		theTransform = transform;
+		followY = theTransform.position.y;
+	}
+
+	// Moves by the change of the followed height, and the stage's parallax objects with it.
+	void LateUpdate() {
+		BossScript boss = PlayScene.instance.GetBoss();
+		if (boss == null) {
+			return;
+		}
+		float newY = Mathf.Clamp(boss.body.transform.position.y, minY, maxY);
+		Vector3 displacement = new Vector3(0, newY - followY, 0);
+		followY = newY;
+		theTransform.position += displacement;
+		GameObject stage = PlayScene.instance.GetCurrentStage();
+		if (stage != null) {
+			foreach (ParallaxObjectScript parallaxObject in stage.GetComponentsInChildren<ParallaxObjectScript>()) {
+				parallaxObject.updateCameraMove(displacement);
+			}
+		}
+	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class WeaponManagerHandler {
 	public static GameObject InstantiateWeapon(GameObject iWeaponPrefab) {
-		return null;
+		return Object.Instantiate(iWeaponPrefab) as GameObject;
 	}
 
 	public static void RemoveWeaponGO(WeaponID iWeaponID, float iDestroyTime) {

@@ -7,6 +7,8 @@ public class WeaponScript : MonoBehaviour {
 	public DestroyWeaponDelegate destroyWeaponDelegate;
 	public WeaponID weaponID;
 	public float destroyTime;
+	public float damage = 10;
+	public float coins = 1;
 
 	protected Transform theTransform;
 	protected int weaponLevelInInt;
@@ -26,18 +28,23 @@ public class WeaponScript : MonoBehaviour {
 	protected AudioClip[] explosionSounds;
 
 	protected virtual void Start() {
+		theTransform = transform;
 	}
 
 	protected virtual void Update() {
 	}
 
 	public void InitWeaponScript(GameObject iTouchedGO, Vector3 iWeaponPosition, WeaponLevel iWeaponLevel) {
+		transform.position = iWeaponPosition;
 	}
 
 	public virtual void InitWeaponScript(Vector3 iWeaponPosition, int iWeaponLevel) {
 	}
 
 	protected virtual void OnCollisionEnter(Collision iCollision) {
+		if (iCollision.gameObject.tag == GHConst.TAG_BODY_PART) {
+			SendBossDamage(iCollision);
+		}
 	}
 
 	public virtual void DestroyWeapon() {
@@ -51,12 +58,15 @@ public class WeaponScript : MonoBehaviour {
 	}
 
 	protected void SendBossDamage(Collider iCollider) {
+		SendBossDamage(iCollider.GetComponent<BodyPart>());
 	}
 
 	protected void SendBossDamage(Collision iCollision) {
+		SendBossDamage(iCollision.collider);
 	}
 
 	protected void SendBossDamage(BodyPart iBodyPart) {
+		PlayScene.instance.GetBoss().AttackBoss(damage, coins, WoundID.Bruise, weaponID, iBodyPart);
 	}
 
 	protected IEnumerator RunHitCoolDownTimer() {
