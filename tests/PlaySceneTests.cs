@@ -2,6 +2,15 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+// Stands in for a dragged weapon's script: records the drag messages.
+public class DragListener : MonoBehaviour {
+	public List<string> received = new List<string>();
+
+	void OnDragBegin() { received.Add("Begin"); }
+	void OnDragMoved() { received.Add("Moved"); }
+	void OnDragEnd() { received.Add("End"); }
+}
+
 public class PlaySceneTests {
 	[Fact]
 	public void TheBossIsHitKilledAndWokenUp() {
@@ -68,6 +77,41 @@ public class PlaySceneTests {
 		Host.Run(GameModel.instance.serverVars.bossRecoverWaitTime + 0.1f);
 		Assert.Equal(boss.body.rigidbody, boss.leftHand.GetComponent<SpringJoint>().connectedBody);
 		Assert.Equal(-0.2f, boss.leftHand.transform.position.x - boss.body.transform.position.x, 3);
+	}
+
+	[Fact]
+	public void BossActionsColoursAndHops() {
+		BossScript boss = TestPlayScene.Boot().GetBoss();
+		tk2dSprite headSprite = boss.head.GetBodyPartSprite();
+		List<BodyPart> landings = new List<BodyPart>();
+		boss.hoppingLandedDelegate += landings.Add;
+
+		boss.PlayOuchAction();
+		Assert.True(boss.isPlayingAction);
+		Assert.Equal(headSprite.GetSpriteIdByName("BossHead_Ouch"), headSprite.spriteId);
+		Host.Run(1.1f);
+		Assert.False(boss.isPlayingAction);
+		Assert.Equal(BossExpression.Normal, boss.bossExpression);
+
+		boss.changeBossColour(Color.red, 1f);
+		Host.Run(0.5f);
+		Assert.Equal(0.5f, boss.leftFoot.GetBodyPartSprite().color.g, 1);
+		boss.changeEntireBossColour(Color.white, 0.5f, true);
+		Host.Run(0.6f);
+		Assert.Equal(Color.white, headSprite.color);
+		boss.changeBossColourTowards(Color.green, 0.25f);
+		Assert.Equal(new Color(0.75f, 1, 0.75f, 1), headSprite.color);
+		Assert.Equal(Color.white, boss.head.hairGO.GetComponent<tk2dSprite>().color);
+
+		float fallSpeed = boss.body.rigidbody.velocity.y;
+		boss.PlayHopAction(new Vector3(0, 250, 0));
+		Host.Frame();
+		Assert.Equal(fallSpeed + (250 - 9.81f) / 30, boss.body.rigidbody.velocity.y, 2);
+		Host.Collide(boss.leftFoot.gameObject, boss.rightFoot.gameObject);
+		Assert.Empty(landings);
+		Host.Collide(boss.leftFoot.gameObject, new GameObject("Floor", typeof(BoxCollider)));
+		Host.Collide(boss.rightFoot.gameObject, GameObject.Find("Floor"));
+		Assert.Equal(new[] { boss.leftFoot }, landings);
 	}
 
 	[Fact]
@@ -148,6 +192,7 @@ public class PlaySceneTests {
 		BossScript boss = playScene.GetBoss();
 		boss.LockBoss(false);
 		DraggableObject head = boss.head.GetComponent<DraggableObject>();
+		DragListener listener = head.gameObject.AddComponent<DragListener>();
 		playScene.SelectWeapon(WeaponID.ThrowingKnife);
 
 		TestPlayScene.Touch(head.transform.position, true);
@@ -157,6 +202,7 @@ public class PlaySceneTests {
 		Assert.Equal(0.4f, head.transform.position.y, 3);
 		TestPlayScene.Touch(new Vector3(0.5f, 0.4f, 0), false);
 		Assert.False(head.isBeingDragged);
+		Assert.Equal(new[] { "Begin", "Moved", "End" }, listener.received);
 		Assert.Equal(0, WeaponCount());
 
 		GameObject.Find("ThrowingKnifeManager(Clone)").GetComponent<WeaponManager>().disablePlaySceneDragging = true;
