@@ -10,6 +10,8 @@ public class PlayScene : MonoBehaviour {
 	private const int STAGE_LOADING_FRAMES = 15;
 	private const float TOUCH_RADIUS = 0.1f;
 	private const float TAP_DISTANCE = 0.1f;
+	// The scripts' view is 2 units high: FishMarketCrateScript puts the crate at x = 0.15 - aspect,
+	// by the left edge.
 	private const float MAIN_CAMERA_SIZE = 1f;
 	private const float MAIN_CAMERA_Z = -10f;
 
