@@ -23,7 +23,7 @@ public class tk2dSprite : MonoBehaviour {
 	static List<string> Names() {
 		if (names == null) {
 			TextAsset list = Resources.Load("SpriteNames") as TextAsset;
-			names = list == null ? new List<string>() : list.text.Split('\n').Select(s => s.Trim()).ToList();
+			names = list == null ? new List<string>() : list.text.Split('\n').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
 		}
 		return names;
 	}
