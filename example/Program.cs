@@ -1,15 +1,17 @@
 using System;
 using UnityEngine;
 
-// The host's part, what the Unity scene does: the game model object and the play scene, the
-// platform, frames; then it prints the player's save as the game holds it.
+// The host's part, what the Unity scene does: the game server stand-in, the game model object and
+// the play scene, the platform, frames; then it prints the player's save as the game holds it.
 public static class Program {
 	public static void Main() {
 		Host.Reset();
 		Host.SetPlatform(RuntimePlatform.IPhonePlayer);
 		Host.SetScreen(960, 640);
+		using GameServer server = GameServer.Start();
 
 		UnityEngine.Object.Instantiate(Resources.Load("GameModel"));
+		GameModel.instance.serverHandler.baseGHServerURL = server.url;
 		UnityEngine.Object.Instantiate(Resources.Load("PlayScene"));
 
 		Host.Run(2);

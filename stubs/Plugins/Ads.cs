@@ -84,11 +84,17 @@ public class FlurryAndroid {
 
 	static FlurryAndroid() { Host.resetting += () => { calls.Clear(); available.Clear(); }; }
 
-	public static void fetchAdsForSpace(string adSpace, FlurryAdPlacement adSize) { AdCalls.Add(calls, "fetchAdsForSpace", adSpace, adSize); }
+	// Fetch and check answer in the next frame with adAvailableForSpaceEvent or adNotAvailableForSpaceEvent.
+	public static void fetchAdsForSpace(string adSpace, FlurryAdPlacement adSize) {
+		AdCalls.Add(calls, "fetchAdsForSpace", adSpace, adSize);
+		Answer(adSpace);
+	}
 	public static void displayAd(string adSpace, FlurryAdPlacement adSize, long timeout) { AdCalls.Add(calls, "displayAd", adSpace, adSize, timeout); }
-	// Answers in the next frame with adAvailableForSpaceEvent or adNotAvailableForSpaceEvent.
 	public static void checkIfAdIsAvailable(string adSpace, FlurryAdPlacement adSize, long timeout) {
 		AdCalls.Add(calls, "checkIfAdIsAvailable", adSpace, adSize, timeout);
+		Answer(adSpace);
+	}
+	static void Answer(string adSpace) {
 		bool yes = available.Contains(adSpace);
 		Host.Later(() => FlurryAndroidManager.Answer(adSpace, yes));
 	}
