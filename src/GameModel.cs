@@ -43,6 +43,10 @@ public class GameModel : MonoBehaviour {
         bool isNewSave = playerInfo == null;
         if (isNewSave) {
             playerInfo = new PlayerInfo();
+            playerInfo.installedDateTime = GetCurrentDateTime();
+        }
+        else if (GetCurrentDateTime().Date > playerInfo.installedDateTime.Date) {
+            playerInfo.isFirstDayPlaying = false;
         }
         currentLanguage = playerInfo.language;
 
@@ -201,7 +205,7 @@ public class GameModel : MonoBehaviour {
 
     // The HUD's coin counter, top left of the play scene's view.
     public Vector3 GetMenuCoinPositionInPlayScene() {
-        return new Vector3(-4.5f, 3f, 0);
+        return new Vector3(-1.2f, 0.8f, 0);
     }
 
     // Save level below 0: locked; 0: unlocked; 1 and up: maxed (the weapons have two levels).

@@ -13,6 +13,7 @@ public class AdsTests {
 		Host.Reset();
 		Host.SetPlatform(iPlatform);
 		PlayerInfo save = new PlayerInfo();
+		save.installedDateTime = DateTime.Now;
 		iSave?.Invoke(save);
 		SaveLoad.WriteSaveFile("PlayerSave", save);
 		UnityEngine.Object.Instantiate(Resources.Load("GameModel"));
@@ -153,7 +154,7 @@ public class AdsTests {
 	public void ANewDayResetsTheDailyRewardCounts() {
 		DateTime yesterday = DateTime.Now.AddDays(-1);
 		PlayerInfo save = Boot(RuntimePlatform.IPhonePlayer, iSave => {
-			iSave.isFirstDayPlaying = false;
+			iSave.installedDateTime = yesterday;
 			iSave.lastDailyRewardReceivedTime = yesterday;
 			iSave.freePirateContinueLeft = 0;
 			iSave.freeDiamondsTaskLeft = 0;
@@ -166,7 +167,7 @@ public class AdsTests {
 		Assert.Equal(1, save.freePirateContinueLeft);
 
 		save = Boot(RuntimePlatform.IPhonePlayer, iSave => {
-			iSave.isFirstDayPlaying = false;
+			iSave.installedDateTime = yesterday;
 			iSave.lastDailyRewardReceivedTime = DateTime.Now.AddDays(3);
 			iSave.freeDiamondsTaskLeft = 0;
 		}).playerInfo;

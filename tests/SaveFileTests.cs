@@ -91,6 +91,9 @@ public class SaveFileTests {
 	public void BootStartsANewSaveOrLoadsTheSavedOne() {
 		GameModel gameModel = TestScene.BootGame();
 		Assert.Equal(2000, gameModel.playerInfo.coins);
+		// The first day gets no daily reward; a save from an earlier day (below) does.
+		Assert.True(gameModel.playerInfo.isFirstDayPlaying);
+		Assert.Equal(DateTime.MinValue, gameModel.playerInfo.lastDailyRewardReceivedTime);
 		Assert.Equal(ObjectiveState.Showing, gameModel.GetObjectiveInfo(ObjectiveID.Objective13).objectiveState);
 		Assert.Equal(ObjectiveState.Hidden, gameModel.GetObjectiveInfo(ObjectiveID.Objective18).objectiveState);
 		Assert.Equal(ObjectiveState.Locked, gameModel.playerInfo.objectiveState[(int)ObjectiveID.Objective21]);
@@ -104,7 +107,6 @@ public class SaveFileTests {
 		Host.Reset();
 		PlayerInfo save = new PlayerInfo();
 		save.coins = 77;
-		save.isFirstDayPlaying = false;
 		save.lastDailyRewardReceivedTime = DateTime.Now.AddDays(-1);
 		save.objectiveState[(int)ObjectiveID.Objective13] = ObjectiveState.Collected;
 		SaveLoad.WriteSaveFile("PlayerSave", save);
