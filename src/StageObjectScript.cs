@@ -39,4 +39,12 @@ public class StageObjectScript : MonoBehaviour {
 
 	protected virtual void ApplyStageObjectAction(GameObject iTouchedStageObject) {
 	}
+
+	// A boss part touching the object (or a collider under its rigidbody) while canApplyStageObject
+	// is set gets the object's action.
+	void OnCollisionEnter(Collision iCollision) {
+		if (canApplyStageObject && iCollision.gameObject.tag == GHConst.TAG_BODY_PART) {
+			ApplyStageObjectAction(iCollision.gameObject);
+		}
+	}
 }
