@@ -13,10 +13,11 @@ public class ArcadeHoopStageObjectScript : StageObjectScript {
 		Rigidbody headBody = PlayScene.instance.GetBoss().head.rigidbody;
 		headBody.position = new Vector3(transform.position.x, transform.position.y, headBody.position.z);
 		headBody.velocity = Vector3.zero;
-		if (releaseTime < Time.time) {
+		bool isHolding = Time.time < releaseTime;
+		releaseTime = Time.time + HOLD_TIME;
+		if (!isHolding) {
 			StartCoroutine(HoldBossHead(headBody));
 		}
-		releaseTime = Time.time + HOLD_TIME;
 	}
 
 	private IEnumerator HoldBossHead(Rigidbody iHeadBody) {
