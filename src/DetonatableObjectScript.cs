@@ -2,15 +2,11 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// An object that explosions set off: an exploding weapon calls Detonate on each
-/// DetonatableObjectScript in its reach, which runs DetonateWithDelayIEnum.
+/// An object that explosions set off: an exploding weapon starts DetonateWithDelayIEnum by name
+/// on each DetonatableObjectScript it reaches (ArrowWeaponScript.DetonateObject).
 /// </summary>
 public class DetonatableObjectScript : MonoBehaviour {
 	protected float detonateDelay;
-
-	public void Detonate() {
-		StartCoroutine(DetonateWithDelayIEnum());
-	}
 
 	protected virtual IEnumerator DetonateWithDelayIEnum() {
 		yield break;

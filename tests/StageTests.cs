@@ -247,10 +247,11 @@ public class StageTests {
 		Host.Frame();
 		PlayerInfo save = GameModel.instance.playerInfo;
 
+		// Each explosion in reach starts the detonater, as ArrowWeaponScript.DetonateObject does.
 		for (int i = 1; i <= 15; i++) {
 			Tap(part);
 			Assert.Equal(0, save.weaponPartCount[2]);
-			detonater.Detonate();
+			detonater.StartCoroutine("DetonateWithDelayIEnum");
 			Host.Frame();
 			Assert.Equal(sprite.GetSpriteIdByName("StageFastFoodGlass" + i / 5), sprite.spriteId);
 		}
