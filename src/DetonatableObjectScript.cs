@@ -1,6 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// An object that explosions set off: an exploding weapon starts DetonateWithDelayIEnum by name
+/// on each DetonatableObjectScript it reaches (ArrowWeaponScript.DetonateObject).
+/// </summary>
 public class DetonatableObjectScript : MonoBehaviour {
 	protected float detonateDelay;
 
