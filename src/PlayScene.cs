@@ -12,6 +12,7 @@ public class PlayScene : MonoBehaviour {
 	private const float TAP_DISTANCE = 0.1f;
 	private const float MAIN_CAMERA_SIZE = 1f;
 	private const float MAIN_CAMERA_Z = -10f;
+	private const float DROPPED_COIN_TIME = 2f;
 
 	public static PlayScene instance;
 
@@ -148,8 +149,16 @@ public class PlayScene : MonoBehaviour {
 		return managedGO;
 	}
 
+	/// <summary>
+	/// Coins lost from the counter at iPosition fall to the ground and are gone after
+	/// DROPPED_COIN_TIME; the caller takes them from the save.
+	/// </summary>
 	public void DropCoinsOnGround(float iCoins, Vector3 iPosition) {
-		GameModel.instance.AddCoins(iCoins, iCoins, IncomeType.Crown);
+		for (int i = 0; i < iCoins; i++) {
+			GameObject coinGO = new GameObject("DroppedCoin", typeof(tk2dSprite), typeof(Rigidbody));
+			coinGO.transform.position = iPosition;
+			Destroy(coinGO, DROPPED_COIN_TIME);
+		}
 	}
 
 	// Boss
