@@ -211,7 +211,7 @@ public class GameModel : MonoBehaviour {
             weaponInfos[index] = new WeaponInfo();
         }
         int level = playerInfo.weaponLevel[index];
-        weaponInfos[index].weaponLevel = level < 0 ? WeaponLevel.Locked : (level == 0 ? WeaponLevel.Unlocked : WeaponLevel.Maxed);
+        weaponInfos[index].SetWeaponLevel(level < 0 ? WeaponLevel.Locked : (level == 0 ? WeaponLevel.Unlocked : WeaponLevel.Maxed));
         return weaponInfos[index];
     }
 

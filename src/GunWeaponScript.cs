@@ -1,3 +1,9 @@
+using UnityEngine;
+
+// A bullet: spent on its first contact.
 public class GunWeaponScript : WeaponScript {
-	protected WoundID woundID;
+	protected override void OnCollisionEnter(Collision iCollision) {
+		base.OnCollisionEnter(iCollision);
+		DestroyWeapon();
+	}
 }
