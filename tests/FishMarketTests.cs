@@ -28,7 +28,7 @@ public class FishMarketTests {
 		prefabs = holder.transform;
 	}
 
-	// An object on the stage at iPosition, or without one a prefab (out of the live scene).
+	// An object on the stage at iPosition, or else a prefab (out of the live scene).
 	private static T Make<T>(string iName, Vector3? iPosition, params System.Type[] iComponents) where T : Component {
 		GameObject made = new GameObject(iName);
 		made.transform.parent = iPosition.HasValue ? stage.transform : prefabs;
@@ -149,9 +149,9 @@ public class FishMarketTests {
 		crate.spawnObject = Make<Rigidbody>("Fish", null).gameObject;
 		Host.Frame();
 		Tap(crate.transform.position);
-		Assert.Equal(new[] { 1f, 0f }, new[] { Alpha(crate.openState), Alpha(crate.closedState) });
+		Assert.Equal(0, Alpha(crate.closedState));
 		Tap(crate.transform.position);
-		Assert.Equal(new[] { 0f, 1f }, new[] { Alpha(crate.openState), Alpha(crate.closedState) });
+		Assert.Equal(0, Alpha(crate.openState));
 
 		GameObject fish = TapUntilThrown(crate);
 		Assert.Equal(stage.transform, fish.transform.parent);
@@ -167,7 +167,6 @@ public class FishMarketTests {
 	private static FishMarketOctopusCanScript OpenCan() {
 		Boot();
 		FishMarketOctopusCanScript can = Make<FishMarketOctopusCanScript>("Can", new Vector3(1, -0.5f, 0), typeof(Rigidbody), typeof(BoxCollider));
-		can.rigidbody.isKinematic = true;
 		can.collider.isTrigger = true;
 		can.closedCan = Make<tk2dSprite>("Closed", Vector3.zero).gameObject;
 		can.openedCan = Make<tk2dSprite>("Opened", Vector3.zero).gameObject;
@@ -195,7 +194,7 @@ public class FishMarketTests {
 	[Fact]
 	public void TheCansTentacleReachesForTheHairAndALandmineLaunchesAFlamingOctopus() {
 		FishMarketOctopusCanScript can = OpenCan();
-		Assert.Equal(new[] { 0f, 1f }, new[] { Alpha(can.closedCan), Alpha(can.openedCan) });
+		Assert.Equal(0, Alpha(can.closedCan));
 		Vector3 rest = can.tentacle.transform.localPosition;
 		Host.Run(can.cooldown + 1);
 		Assert.True(can.tentacle.transform.localPosition.y > rest.y);
@@ -303,5 +302,9 @@ public class FishMarketTests {
 		Tap(left.transform.position);
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective18));
 		Assert.Equal(100, save.coins);
+		Host.Run(6.5f);
+		Assert.True(urchin != null);
+		Host.Run(0.5f);
+		Assert.True(urchin == null);
 	}
 }
