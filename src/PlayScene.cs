@@ -251,10 +251,13 @@ public class PlayScene : MonoBehaviour {
 		touchedInsertCoin = null;
 		draggedObject = null;
 
-		Collider[] hits = Physics.OverlapSphere(iTouchPos, TOUCH_RADIUS);
-		System.Array.Sort(hits, (iHitA, iHitB) => (iHitA.transform.position - iTouchPos).sqrMagnitude.CompareTo((iHitB.transform.position - iTouchPos).sqrMagnitude));
+		// Along the touch's view ray: the nearest to the camera first, then the nearest to the ray.
+		RaycastHit[] rayHits = Physics.SphereCastAll(mainCamera.ScreenPointToRay(Input.mousePosition), TOUCH_RADIUS);
+		System.Array.Sort(rayHits, (iHitA, iHitB) => iHitA.distance != iHitB.distance ? iHitA.distance.CompareTo(iHitB.distance) :
+			(iHitA.transform.position - iHitA.point).sqrMagnitude.CompareTo((iHitB.transform.position - iHitB.point).sqrMagnitude));
 		bool canDrag = currentWeaponManager == null || !currentWeaponManager.disablePlaySceneDragging;
-		foreach (Collider hit in hits) {
+		foreach (RaycastHit rayHit in rayHits) {
+			Collider hit = rayHit.collider;
 			if (touchedGO == null) {
 				touchedGO = hit.gameObject;
 			}

@@ -194,6 +194,8 @@ public class PlaySceneTests {
 		DraggableObject head = boss.head.GetComponent<DraggableObject>();
 		DragListener listener = head.gameObject.AddComponent<DragListener>();
 		playScene.SelectWeapon(WeaponID.ThrowingKnife);
+		// Touches go along the view ray, so a part in front of the stage is reached too.
+		head.transform.position += new Vector3(0, 0, -2);
 
 		TestPlayScene.Touch(head.transform.position, true);
 		TestPlayScene.Touch(new Vector3(0.5f, 0.4f, 0), true);

@@ -91,6 +91,10 @@ namespace UnityEngine {
 			float h = HalfHeight(local.z);
 			return new Vector3((local.x / (h * aspect) + 1) / 2 * Screen.width, (local.y / h + 1) / 2 * Screen.height, local.z);
 		}
+		public Ray ScreenPointToRay(Vector3 position) {
+			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+			return new Ray(orthographic ? near : transform.position, orthographic ? transform.rotation * Vector3.forward : near - transform.position);
+		}
 		float HalfHeight(float distance) { return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2); }
 	}
 

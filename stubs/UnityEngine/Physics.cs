@@ -25,6 +25,22 @@ namespace UnityEngine {
 			return hits.ToArray();
 		}
 
+		// The enabled colliders whose centre lies within the radius (plus a sphere or capsule's own
+		// radius) of the ray, in front of its origin; distance is along the ray to that centre.
+		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance = Mathf.Infinity) {
+			var hits = new List<RaycastHit>();
+			foreach (Collider c in OverlapAll()) {
+				float along = Vector3.Dot(c.Centre - ray.origin, ray.direction);
+				if (along >= 0 && along <= distance && (c.Centre - ray.GetPoint(along)).magnitude <= radius + c.Reach)
+					hits.Add(new RaycastHit { collider = c, point = ray.GetPoint(along), distance = along });
+			}
+			return hits.ToArray();
+		}
+
+		static IEnumerable<Collider> OverlapAll() {
+			return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Collider>()).Where(c => c.enabled);
+		}
+
 		internal static void Step(float dt) {
 			foreach (GameObject g in Host.objects.ToList()) {
 				if (!g.activeInHierarchy) continue;
@@ -105,6 +121,21 @@ namespace UnityEngine {
 			if ((frozen & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
 			if ((frozen & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
 		}
+	}
+
+	public struct Ray {
+		public Vector3 origin;
+		public Vector3 direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+	}
+
+	public struct RaycastHit {
+		public Collider collider { get; set; }
+		public Vector3 point { get; set; }
+		public float distance { get; set; }
+		public Transform transform { get { return collider.transform; } }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public class Collider : Component {
