@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the boss's body in view vertically, between minY and maxY.
+/// On a stage: keeps the boss's body in the main camera's view vertically, between minY and maxY.
 /// </summary>
 public class CameraFollowScript : MonoBehaviour {
 	public float minY = -0.5f;
@@ -11,7 +11,7 @@ public class CameraFollowScript : MonoBehaviour {
 	private float followY;
 
 	void Start() {
-		theTransform = transform;
+		theTransform = PlayScene.instance.mainCamera.transform;
 		followY = theTransform.position.y;
 	}
 
@@ -25,11 +25,8 @@ public class CameraFollowScript : MonoBehaviour {
 		Vector3 displacement = new Vector3(0, newY - followY, 0);
 		followY = newY;
 		theTransform.position += displacement;
-		GameObject stage = PlayScene.instance.GetCurrentStage();
-		if (stage != null) {
-			foreach (ParallaxObjectScript parallaxObject in stage.GetComponentsInChildren<ParallaxObjectScript>()) {
-				parallaxObject.updateCameraMove(displacement);
-			}
+		foreach (ParallaxObjectScript parallaxObject in GetComponentsInChildren<ParallaxObjectScript>()) {
+			parallaxObject.updateCameraMove(displacement);
 		}
 	}
 }

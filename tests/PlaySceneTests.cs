@@ -311,6 +311,6 @@ public class PlaySceneTests {
 
 		boss.body.transform.position = new Vector3(0, 3f, 0);
 		Host.Frame();
-		Assert.Equal(playScene.mainCamera.GetComponent<CameraFollowScript>().maxY, cameraT.position.y, 4);
+		Assert.Equal(playScene.GetCurrentStage().GetComponent<CameraFollowScript>().maxY, cameraT.position.y, 4);
 	}
 }

@@ -48,11 +48,14 @@ public class StageTests {
 	[Fact]
 	public void TheArcadeShowsTheSavedScoreAndSpawnsOneBasketballAtATime() {
 		ArcadeStageScript stage = Load(StageID.Arcade).GetComponent<ArcadeStageScript>();
+		GameModel.screenRatio = ScreenRatio.iPad;
 		GameModel.instance.SetStageSavedVar(StageID.Arcade, StageSavedVar.PlaygroundSeasawPartCollect, 42);
 		stage.scoreboard = new GameObject("Score", typeof(tk2dTextMesh));
 		stage.basketball = new GameObject("Ball", typeof(Rigidbody));
 		Host.Frame();
 		Assert.Equal("000042", stage.scoreboard.GetComponent<tk2dTextMesh>().text);
+		// On iPad the stage's camera follow reaches higher.
+		Assert.Equal(1.333f, stage.GetComponent<CameraFollowScript>().maxY);
 
 		Host.Run(61);
 		GameObject ball = Take("Ball(Clone)")[0];
