@@ -257,6 +257,8 @@ public class GameModel : MonoBehaviour {
     public void UnlockObjective(ObjectiveID iObjectiveID) {
         ObjectiveInfo info = GetObjectiveInfo(iObjectiveID);
         info.UnlockObjective();
+        // An unlocked objective is shown at once: the scripts complete only objectives being shown.
+        info.ShowObjective();
         playerInfo.objectiveState[(int)iObjectiveID] = info.objectiveState;
     }
 

@@ -291,7 +291,6 @@ public class FishMarketTests {
 		Tap(right.transform.position);
 		Assert.True(right == null);
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective16));
-		GameModel.instance.GetObjectiveInfo(ObjectiveID.Objective18).ShowObjective();
 		GameObject urchin = GameObject.Find("Urchin(Clone)");
 		Host.Run(0.3f);
 		Assert.True(((Vector2)(urchin.transform.position - boss.head.transform.position)).magnitude < 0.3f);

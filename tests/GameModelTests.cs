@@ -83,8 +83,7 @@ public class GameModelTests {
 			Assert.Equal(ObjectiveState.Locked, info.objectiveState);
 			Assert.Equal("Pest Control", info.GetObjectiveTitle());
 			gameModel.UnlockObjective(ObjectiveID.Objective21);
-			Assert.Equal(ObjectiveState.Unlocked, save.objectiveState[(int)ObjectiveID.Objective21]);
-			info.ShowObjective();
+			Assert.Equal(ObjectiveState.Showing, save.objectiveState[(int)ObjectiveID.Objective21]);
 			gameModel.CompleteObjective(ObjectiveID.Objective21);
 
 			Assert.Equal(ObjectiveState.Completed, info.objectiveState);

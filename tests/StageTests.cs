@@ -331,7 +331,7 @@ public class StageTests {
 		Assert.True(new Vector3(1, 0.4f, -0.54f) == mouse.transform.position);
 		Assert.False(peek.enabled);
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective19));
-		Assert.Equal(ObjectiveState.Unlocked, State(ObjectiveID.Objective21));
+		Assert.Equal(ObjectiveState.Showing, State(ObjectiveID.Objective21));
 	}
 
 	[Fact]
