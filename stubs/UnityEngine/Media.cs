@@ -60,6 +60,7 @@ namespace UnityEngine {
 		Vector3[] points = new Vector3[2];
 		public void SetVertexCount(int count) { Array.Resize(ref points, count); }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
+		public Vector3 GetPosition(int index) { return points[index]; }
 	}
 
 	public class Camera : Behaviour {
