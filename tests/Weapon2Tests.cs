@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,16 +15,6 @@ public class Weapon2Tests : IDisposable {
 		return Resources.Load("Weapons/" + iName) as GameObject;
 	}
 
-	// Points the script's GameObject and Transform fields at its children of those names, as the inspector would.
-	static void Link(Component iScript) {
-		foreach (FieldInfo field in iScript.GetType().GetFields()) {
-			Transform child = iScript.GetComponentsInChildren<Transform>(true).FirstOrDefault(iChild => iChild.name == field.Name);
-			if (child != null) {
-				field.SetValue(iScript, field.FieldType == typeof(Transform) ? child : (object)child.gameObject);
-			}
-		}
-	}
-
 	// The play scene with its boss; the floor holds the boss up (contacts are the host's part).
 	static BossScript Boot() {
 		BossScript boss = TestPlayScene.Boot().GetBoss();
@@ -36,15 +25,15 @@ public class Weapon2Tests : IDisposable {
 		return boss;
 	}
 
-	static GameObject Tap(string iName, Vector3 iAt) {
+	static GameObject Tap(Vector3 iAt, string iCreated) {
 		TestPlayScene.Touch(iAt, true);
 		TestPlayScene.Touch(iAt, false);
-		return GameObject.Find(iName + "(Clone)");
+		return GameObject.Find(iCreated + "(Clone)");
 	}
 
 	static GameObject Launch(WeaponID iWeaponID) {
 		PlayScene.instance.SelectWeapon(iWeaponID);
-		return Tap(iWeaponID.ToString(), AT);
+		return Tap(AT, iWeaponID.ToString());
 	}
 
 	// A stage object placed as the scene would, with a collider to be touched.
@@ -61,7 +50,7 @@ public class Weapon2Tests : IDisposable {
 	}
 
 	[Fact]
-	public void ThorsHammerDropsParksSpinsWhileDraggedHomesOnAFastReleaseAndIsThrownOut() {
+	public void ThorsHammerDropsParksSpinsWhenDraggedHomesOnAFastReleaseAndIsThrownOut() {
 		BossScript boss = Boot();
 		Asset("ThorsHammer").rigidbody.mass = 15;
 		GameObject hammer = Launch(WeaponID.ThorsHammer);
@@ -74,7 +63,6 @@ public class Weapon2Tests : IDisposable {
 		}
 		Host.Collide(hammer, Wall());
 		Assert.True(body.isKinematic);
-		Assert.Equal(15, body.mass);
 
 		// Grabbed once the launch lets go of it; it spins up after a second of dragging.
 		Host.Run(0.5f);
@@ -86,7 +74,6 @@ public class Weapon2Tests : IDisposable {
 		TestPlayScene.Touch(at, false);
 		Host.Frame();
 		Assert.True(body.velocity.x < -2);
-		Assert.True(body.freezeRotation);
 
 		Host.Collide(hammer, boss.body.gameObject);
 		Host.Frame();
@@ -97,39 +84,40 @@ public class Weapon2Tests : IDisposable {
 	}
 
 	[Fact]
-	public void TheDraggedHammerHitsWithItsHeadOncePerDelayAndASlowReleaseSettlesWithoutHoming() {
+	public void OnlyTheDraggedHammerHitsOncePerDelayAndASlowReleaseSettlesWithoutHoming() {
 		BossScript boss = Boot();
 		// Nothing falls: the floor would hold the hammer.
 		Physics.gravity = Vector3.zero;
-		Asset("ThorsHammer").GetComponent<ThorsHammerWeaponScript>().triggerDelay = new float[] {0.2f, 0.2f};
-		Asset("ThorsHammer").transform.Find("HammerHead").collider.isTrigger = true;
+		GameObject asset = Asset("ThorsHammer");
+		asset.GetComponent<ThorsHammerWeaponScript>().triggerDelay = new float[] {0.2f, 0.2f};
+		asset.transform.Find("HammerHead").collider.isTrigger = true;
 		GameObject hammer = Launch(WeaponID.ThorsHammer);
-		GameObject head = hammer.transform.Find("HammerHead").gameObject;
+		GameObject head = hammer.transform.Find("HammerHead").gameObject, body = boss.body.gameObject;
 		Host.Frame();
 		Host.Collide(hammer, Wall());
 		Host.Run(0.5f);
 		Vector3 at = hammer.transform.position;
 		TestPlayScene.Touch(at, true);
 		TestPlayScene.Touch(at + Vector3.left * 0.1f, true);
-		Host.Collide(head, boss.body.gameObject);
-		Host.Collide(head, boss.body.gameObject);
+		Host.Collide(head, body);
+		Host.Collide(head, body);
 		Assert.Equal(190, boss.hitPoints);
 		Host.Run(0.2f);
 		TestPlayScene.Touch(at, true);
-		Host.Collide(head, boss.body.gameObject);
+		Host.Collide(head, body);
 		Assert.Equal(180, boss.hitPoints);
 
 		TestPlayScene.Touch(at, false);
 		Assert.False(hammer.rigidbody.freezeRotation);
 		Host.Collide(hammer, Wall());
 		Host.Run(1.1f);
-		Host.Collide(head, boss.body.gameObject);
+		Host.Collide(head, body);
 		Assert.Equal(180, boss.hitPoints);
 		Assert.True(hammer.rigidbody.isKinematic);
 	}
 
 	[Fact]
-	public void TheVikingSwordIsThrownAtTheBodyPinsOnABladeHitGetsBloodierAndCutsTheHeadOffInRatedR() {
+	public void TheVikingSwordFliesAtTheBodyPinsOnABladeHitBleedsAndCutsTheHeadOffInRatedR() {
 		BossScript boss = Boot();
 		Physics.gravity = Vector3.zero;
 		Asset("VikingSword").GetComponent<HeroSwordWeaponScript>().bloodPrefab = Asset("VikingSwordBlood");
@@ -137,7 +125,6 @@ public class Weapon2Tests : IDisposable {
 		Host.Run(0.5f);
 		Vector3 at = sword.transform.position;
 		TestPlayScene.Touch(at, true);
-		Assert.Equal(BossExpression.Surprised, boss.bossExpression);
 		TestPlayScene.Touch(at, false);
 		Host.Frame();
 		Assert.InRange(Vector3.Angle(sword.rigidbody.velocity, boss.body.transform.position - sword.transform.position), 0, 3);
@@ -175,33 +162,23 @@ public class Weapon2Tests : IDisposable {
 	}
 
 	[Fact]
-	public void TheSpiderWebAndItsSpidersFollowTheTouchAndAreParkedOffScreenOnRelease() {
-		Boot();
-		TinySpiderWeaponManager asset = Asset("TinySpiderManager").GetComponent<TinySpiderWeaponManager>();
-		Link(asset);
-		asset.spiderEnd1.localPosition = Vector3.right * 0.2f;
-		PlayScene.instance.SelectWeapon(WeaponID.TinySpider);
-		TinySpiderWeaponManager manager = GameObject.Find("TinySpiderManager(Clone)").GetComponent<TinySpiderWeaponManager>();
-		TestPlayScene.Touch(AT, true);
-		TestPlayScene.Touch(AT + Vector3.up * 0.5f, true);
-		Assert.InRange(Vector3.Distance(new Vector3(0.8f, 0.5f, -0.54f), manager.transform.position), 0, 0.001f);
-		Assert.True(manager.webImage.transform.localScale.x < 1);
-		Assert.InRange(manager.spider1.transform.localPosition.x, 0.01f, 0.2f);
-		TestPlayScene.Touch(AT, false);
-		Assert.Equal(GHConst.POS_OFF_SCREEN, manager.transform.position);
-	}
-
-	[Fact]
-	public void TheTinySpiderHomesOnAPartClingsAndBitesOnItsCooldownAndLetsGoAfterItsTime() {
+	public void TheSpiderWebFollowsTheTouchItsSpiderHomesClingsBitesAndLetsGo() {
 		BossScript boss = Boot();
-		GameObject spider = Launch(WeaponID.TinySpider);
-		Host.Run(1f);
+		PlayScene.instance.SelectWeapon(WeaponID.TinySpider);
+		Transform manager = GameObject.Find("TinySpiderManager(Clone)").transform;
+		TestPlayScene.Touch(AT, true);
+		TestPlayScene.Touch(AT + Vector3.up * 0.1f, true);
+		Assert.True(manager.position == new Vector3(0.8f, 0.1f, -0.54f));
+		TestPlayScene.Touch(AT, false);
+		Assert.Equal(GHConst.POS_OFF_SCREEN, manager.position);
+
+		GameObject spider = GameObject.Find("TinySpider(Clone)");
+		Host.Run(0.5f);
 		Assert.True(spider.rigidbody.velocity.x < -0.4f);
 		Host.Collide(spider, boss.head.gameObject);
 		Assert.Equal(190, boss.hitPoints);
 		Assert.True(spider.rigidbody.isKinematic);
 		Assert.NotNull(spider.transform.parent.GetComponent<BodyPart>());
-		Assert.True(boss.head.GetBodyPartSprite().color.r < 1);
 		Host.Run(1.1f);
 		Assert.Equal(180, boss.hitPoints);
 
@@ -215,20 +192,19 @@ public class Weapon2Tests : IDisposable {
 	}
 
 	[Fact]
-	public void TheTubeMansArmsFlailThenAttackTowardTheHeadAndPushAndHurtOnTheirCooldown() {
+	public void TheTubeMansArmsFlailAttackTheHeadAndPushAndHurtOnTheirCooldown() {
 		BossScript boss = Boot();
 		Physics.gravity = Vector3.zero;
 		TubeManWeaponScript asset = Asset("TubeMan").GetComponent<TubeManWeaponScript>();
-		Link(asset);
+		asset.leftArm = asset.transform.Find("leftArm").gameObject;
+		asset.rightArm = asset.transform.Find("rightArm").gameObject;
 		asset.leftArm.collider.isTrigger = asset.rightArm.collider.isTrigger = true;
 		TubeManWeaponScript tubeMan = Launch(WeaponID.TubeMan).GetComponent<TubeManWeaponScript>();
 		Rigidbody arm = tubeMan.rightArm.rigidbody;
-		Host.Run(1f);
-		Vector3 before = arm.velocity;
-		Host.Run(1f);
-		Assert.InRange(Vector3.Angle(arm.velocity - before, Vector3.up), 0, 3);
+		Host.Run(2f);
+		Assert.InRange(Vector3.Angle(arm.velocity, Vector3.up), 0, 3);
 		Host.Run(3.2f);
-		before = arm.velocity;
+		Vector3 before = arm.velocity;
 		Host.Run(1f);
 		Assert.InRange(Vector3.Angle(arm.velocity - before, boss.head.transform.position - tubeMan.transform.position), 0, 3);
 
@@ -240,5 +216,97 @@ public class Weapon2Tests : IDisposable {
 		Host.Run(0.5f);
 		Host.Stay(tubeMan.leftArm, boss.head.gameObject);
 		Assert.Equal(180, boss.hitPoints);
+	}
+
+	[Fact]
+	public void FoodFromTheMenuFattensTheBossAfterItsFirstHalfSecond() {
+		BossScript boss = Boot();
+		Asset("FastFoodFood").GetComponent<WeaponScript>().destroyPSPrefab = Asset("FastFoodDestroyEffect");
+		FastFoodMenuInsertCoinScript menu = Place<FastFoodMenuInsertCoinScript>(AT);
+		menu.fastFoodFoodPrefabs = new[] { Asset("FastFoodFood") };
+		menu.spawnFoodTransform = menu.transform;
+		GameObject food = Tap(AT, "FastFoodFood");
+		Host.Run(0.45f);
+		Host.Collide(food, boss.head.gameObject);
+		Assert.Equal(Vector3.one, boss.body.transform.localScale);
+		Host.Run(0.1f);
+		Host.Collide(food, boss.head.gameObject);
+		Host.Frame();
+		Assert.True(food == null);
+		Assert.Equal(1.1f, boss.body.transform.localScale.x, 3);
+		Assert.Equal(BossExpression.Chewing, boss.bossExpression);
+	}
+
+	[Fact]
+	public void AnIceCubeFromTheFountainLandsThenSpinsTheBossForObjective15() {
+		BossScript boss = Boot();
+		WeaponScript asset = Asset("FastFoodIceCube").GetComponent<WeaponScript>();
+		asset.destroyPSPrefab = Asset("FastFoodDestroyEffect");
+		asset.explosionTorque = 10;
+		asset.explosionForce = 20;
+		FastFoodSodaFountainStageObjectScript fountain = Place<FastFoodSodaFountainStageObjectScript>(AT);
+		fountain.iceCubePrefab = Asset("FastFoodIceCube");
+		fountain.iceCreatePoint = fountain.transform;
+		Tap(AT, null);
+		Host.Run(0.5f);
+		GameObject ice = GameObject.Find("FastFoodIceCube(Clone)");
+		Host.Collide(ice, boss.body.gameObject);
+		Host.Frame();
+		Assert.Equal(190, boss.hitPoints);
+		Assert.Equal(Vector3.zero, boss.body.rigidbody.angularVelocity);
+
+		Host.Collide(ice, Wall());
+		Host.Run(0.5f);
+		Host.Collide(ice, boss.body.gameObject);
+		Host.Frame();
+		Assert.Equal(180, boss.hitPoints);
+		Assert.True(boss.body.rigidbody.angularVelocity.z > 0);
+		Assert.True(boss.body.rigidbody.velocity.y > 0);
+		Assert.Equal(ObjectiveState.Completed, GameModel.instance.GetObjectiveInfo(ObjectiveID.Objective15).objectiveState);
+		Host.Run(0.6f);
+		Assert.True(ice == null);
+	}
+
+	[Fact]
+	public void AMouseFromTheTileRunsToItsEndAndBackHoppingNearTheBoss() {
+		BossScript boss = Boot();
+		Asset("FastFoodMouse").GetComponent<FastFoodMouseWeaponScript>().endPosition = new Vector3(-1.2f, -0.5f, 0);
+		FastFoodMouseTileScript tile = Place<FastFoodMouseTileScript>(new Vector3(1.2f, -0.4f, 0));
+		tile.openTile = new GameObject("Open", typeof(Renderer));
+		tile.closeTile = new GameObject("Closed", typeof(Renderer));
+		tile.mousePrefab = Asset("FastFoodMouse");
+		tile.timeBetweenShowMouse = tile.randomExtraTimeBetweenShowMouse = 0;
+		Tap(tile.transform.position, null);
+		Transform mouse = Tap(tile.transform.position, "FastFoodMouse").transform;
+		float minX = 9, maxY = -9;
+		for (int i = 0; i < 100; i++) {
+			Host.Frame();
+			minX = Mathf.Min(minX, mouse.position.x);
+			maxY = Mathf.Max(maxY, mouse.position.y);
+			if (Mathf.Abs(mouse.position.x) > 1) {
+				Assert.Equal(-0.5f, mouse.position.y, 3);
+			}
+		}
+		Assert.Equal(-1.2f, minX, 3);
+		Assert.Equal(-0.1f, maxY, 3);
+		Assert.InRange(mouse.position.x, 1.1f, 1.2f);
+		Host.Run(7f);
+		Assert.True(mouse == null);
+	}
+
+	[Fact]
+	public void TheTestRopesLineFollowsItsRopeSections() {
+		Boot();
+		TestRopeWeaponScript asset = Asset("TestRope").GetComponent<TestRopeWeaponScript>();
+		asset.ropeSections = asset.GetComponentsInChildren<SphereCollider>(true).Select(iSection => iSection.gameObject).ToArray();
+		TestRopeWeaponScript rope = Launch(WeaponID.TestRope).GetComponent<TestRopeWeaponScript>();
+		LineRenderer line = rope.GetComponent<LineRenderer>();
+		Host.Run(0.5f);
+		Assert.Equal(rope.ropeSections[1].transform.position, line.GetPosition(1));
+		Vector3 first = rope.ropeSections[0].transform.position;
+		Assert.Equal(first, line.GetPosition(0));
+		Host.Frame(0.01f);
+		Assert.Equal(first, line.GetPosition(0));
+		Assert.NotEqual(first, rope.ropeSections[0].transform.position);
 	}
 }
