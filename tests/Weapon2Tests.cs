@@ -119,6 +119,7 @@ public class Weapon2Tests : IDisposable {
 	[Fact]
 	public void TheVikingSwordFliesAtTheBodyPinsOnABladeHitBleedsAndCutsTheHeadOffInRatedR() {
 		BossScript boss = Boot();
+		// The floor would hold the sword.
 		Physics.gravity = Vector3.zero;
 		Asset("VikingSword").GetComponent<HeroSwordWeaponScript>().bloodPrefab = Asset("VikingSwordBlood");
 		GameObject sword = Launch(WeaponID.VikingSword);
@@ -194,6 +195,7 @@ public class Weapon2Tests : IDisposable {
 	[Fact]
 	public void TheTubeMansArmsFlailAttackTheHeadAndPushAndHurtOnTheirCooldown() {
 		BossScript boss = Boot();
+		// The tube man stands on the floor.
 		Physics.gravity = Vector3.zero;
 		TubeManWeaponScript asset = Asset("TubeMan").GetComponent<TubeManWeaponScript>();
 		asset.leftArm = asset.transform.Find("leftArm").gameObject;
