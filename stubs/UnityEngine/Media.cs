@@ -58,7 +58,6 @@ namespace UnityEngine {
 
 	public class LineRenderer : Renderer {
 		Vector3[] points = new Vector3[2];
-		public void SetVertexCount(int count) { Array.Resize(ref points, count); }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
 		public Vector3 GetPosition(int index) { return points[index]; }
 	}
@@ -70,7 +69,6 @@ namespace UnityEngine {
 		public float orthographicSize { get; set; } = 5;
 		public float fieldOfView { get; set; } = 60;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000;
 		public float aspect { get { return fixedAspect ?? (float)Screen.width / Screen.height; } set { fixedAspect = value; } }
 
 		// The first enabled camera tagged "MainCamera".

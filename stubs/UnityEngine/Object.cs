@@ -128,7 +128,6 @@ namespace UnityEngine {
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
-		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return self && (tf.parentT == null || tf.parentT.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value) { if (value != self) Switch(() => self = value); }

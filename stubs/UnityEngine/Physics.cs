@@ -84,7 +84,6 @@ namespace UnityEngine {
 			else push += force;
 		}
 		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(rotation * force, mode); }
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) {
 			if (mode == ForceMode.Force) this.torque += torque / mass;
 			else if (mode == ForceMode.Acceleration) this.torque += torque;

@@ -35,8 +35,6 @@ namespace UnityEngine {
 
 		public Transform parent { get { return parentT; } set { SetParent(value); } }
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public void SetParent(Transform parent, bool worldPositionStays = true) {
