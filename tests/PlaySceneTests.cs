@@ -283,11 +283,10 @@ public class PlaySceneTests {
 
 	[Fact]
 	public void AnOutterWallTurnsABodyPartColliderOffShortly() {
-		BossScript boss = TestPlayScene.Boot().GetBoss();
-		GameObject wall = new GameObject("OutterWall", typeof(BoxCollider), typeof(OutterWallScript));
-		wall.collider.isTrigger = true;
+		PlayScene playScene = TestPlayScene.Boot();
+		BossScript boss = playScene.GetBoss();
 
-		Host.Collide(wall, boss.head.gameObject);
+		Host.Collide(playScene.GetCurrentStage().transform.Find("LeftWall").gameObject, boss.head.gameObject);
 		Assert.False(boss.head.collider.enabled);
 		Host.Run(0.6f);
 		Assert.True(boss.head.collider.enabled);
@@ -299,7 +298,6 @@ public class PlaySceneTests {
 		BossScript boss = playScene.GetBoss();
 		boss.LockBoss(false);
 		ParallaxObjectScript background = playScene.GetCurrentStage().GetComponentInChildren<ParallaxObjectScript>();
-		background.parallaxAmount = 0.5f;
 		Transform cameraT = playScene.mainCamera.transform;
 		float cameraY = cameraT.position.y;
 		float backgroundY = background.transform.position.y;
