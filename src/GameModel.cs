@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 /// <summary>
 /// The persistent game object's script: the save, the services and the economy. The object also
@@ -63,6 +64,33 @@ public class GameModel : MonoBehaviour {
 
     void Start() {
         adsHandler.CheckDailyReward();
+        // The free-coin task's page was open when the game was closed.
+        if (playerInfo.needToRewardFreeCoinTaskOnStartUp) {
+            playerInfo.needToRewardFreeCoinTaskOnStartUp = false;
+            adsHandler.RewardFreeCoinTask(playerInfo.currentFreeCoinsTaskType);
+        }
+        StartCoroutine(AutoSaveEnum());
+    }
+
+    IEnumerator AutoSaveEnum() {
+        while (true) {
+            yield return new WaitForSeconds(serverVars.autoSaveDuration);
+            SaveGame();
+        }
+    }
+
+    // Back from an ad or a web page: collects what the video ads and the offer wall paid meanwhile.
+    void OnApplicationPause(bool iPaused) {
+        if (iPaused) {
+            return;
+        }
+        if (adsHandler.checkFlurryCount > 0) {
+            adsHandler.CheckFlurryRewards();
+        }
+        if (adsHandler.needToCheckTapjoy) {
+            adsHandler.needToCheckTapjoy = false;
+            adsHandler.UpdateTapjoyUserBalance();
+        }
     }
 
     void OnDestroy() {

@@ -26,6 +26,13 @@ public class AdsTests {
 		return gameModel;
 	}
 
+	// The game closed and started again over its save.
+	static GameModel Restart() {
+		UnityEngine.Object.Destroy(GameModel.instance.gameObject);
+		Host.Frame();
+		return TestScene.StartGame();
+	}
+
 	static PanelScript Panel(string iPrefab) {
 		GameObject panel = GameObject.Find(iPrefab + "(Clone)");
 		return panel == null ? null : panel.GetComponent<PanelScript>();
@@ -123,7 +130,9 @@ public class AdsTests {
 
 	[Fact]
 	public void BossDeathAdsFollowTheProviderShares() {
+		using GameServer server = GameServer.Start();
 		TestPlayScene.Boot();
+		GameModel.instance.serverHandler.baseGHServerURL = server.url;
 		GameModel.instance.sessionKillCount = 10;
 		PlayerInfo save = GameModel.instance.playerInfo;
 		ServerVars serverVars = GameModel.instance.serverVars;
@@ -136,6 +145,12 @@ public class AdsTests {
 		serverVars.bossDeathAdsPlayHavenPercentage = 0;
 		serverVars.bossDeathAdsFlurryPercentage = 1;
 		Assert.Equal(KILL + "; displayAd KTB2_Ads, FullScreen, 10", KillBoss());
+		// Back from the video, the reward the server holds for it is paid.
+		server.CreditAdsReward(device, "KTB2", 0, 20);
+		Host.Pause(true);
+		Host.Pause(false);
+		Host.Frame();
+		Assert.Equal(20, save.diamonds);
 		serverVars.bossDeathAdsFlurryPercentage = 0;
 		Assert.Equal(KILL + "; ShowOffers", KillBoss());
 
@@ -211,6 +226,16 @@ public class AdsTests {
 		Assert.Null(Panel("ConfirmationPanelPrefab"));
 		Assert.Equal("showInterstitial Free Coin", Chartboost.calls.Last());
 		Assert.Equal(FreeCoinsTaskType.checkOutVideos, save.currentFreeCoinsTaskType);
+	}
+
+	[Fact]
+	public void AFreeCoinTaskWhosePageWasOpenWhenTheGameClosedPaysAtTheNextStart() {
+		Boot(RuntimePlatform.IPhonePlayer, iSave => iSave.freeCoinTaskLeft = new[] { 1, 1, 1, 0, 0 }).adsHandler.FreeCoinButtonAction();
+		Press("ConfirmationPanelPrefab", "YesButton");
+		PlayerInfo save = Restart().playerInfo;
+		Assert.False(save.needToRewardFreeCoinTaskOnStartUp);
+		Press("AlertPanelPrefab", "YesButton");
+		Assert.Equal(2500, save.coins);
 	}
 
 	[Fact]
@@ -298,6 +323,10 @@ public class AdsTests {
 		Press("BattleRunAdPanelPrefab", "YesButton");
 		Assert.Equal(GameModel.GetBattleRunLink(), Host.OpenedURLs.Single());
 		Assert.Equal(2, gameModel.playerInfo.battleRunAdCount);
+		Host.Run(gameModel.serverVars.autoSaveDuration);
+		gameModel = Restart();
+		gameModel.serverHandler.baseGHServerURL = server.url;
+		Assert.Equal(2, gameModel.playerInfo.battleRunAdCount);
 
 		gameModel.playerInfo.needToPromptRate = true;
 		GameModel.appVersion = "1.2";
@@ -313,6 +342,7 @@ public class AdsTests {
 		Assert.Contains("viewContentsUserReviews?id=100000001&", Host.OpenedURLs.Last());
 
 		gameModel = Boot(RuntimePlatform.Android, iSave => iSave.battleRunAdCount = 2);
+		gameModel.serverHandler.baseGHServerURL = server.url;
 		gameModel.serverVars.needToShowBattleRunAds = true;
 		Host.Run(1.1f);
 		Assert.Null(Panel("BattleRunAdPanelPrefab"));
@@ -380,8 +410,11 @@ public class AdsTests {
 		Assert.Equal("You got 30 diamonds!", Panel("AlertPanelPrefab").descriptionText.Text);
 		Assert.Contains("SpendTapPoints 30", TapjoyPlugin.calls);
 
+		// Points earned on the offer wall are paid when the game comes back.
 		TapjoyPlugin.EarnTapPoints(5);
-		gameModel.adsHandler.UpdateTapjoyUserBalance();
+		gameModel.adsHandler.ShowTapjoyOfferWall();
+		Host.Pause(true);
+		Host.Pause(false);
 		Host.Run(0.1f);
 		Assert.Equal(35, gameModel.playerInfo.diamonds);
 		gameModel.adsHandler.UpdateTapjoyUserBalance();

@@ -94,6 +94,11 @@ namespace UnityEngine {
 			if (body != null && body.gameObject != self) body.gameObject.Send(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// The device pausing the game (an ad or a web page takes the screen) or giving it back.
+		public static void Pause(bool paused) {
+			foreach (MonoBehaviour b in Behaviours()) if (b.Running) b.Call("OnApplicationPause", paused);
+		}
+
 		public static void Touch(Vector3 screenPosition, bool held) { Input.queue.Enqueue((screenPosition, held)); }
 		public static void SetPlatform(RuntimePlatform iPlatform) { platform = iPlatform; }
 		public static void SetScreen(int iWidth, int iHeight) { width = iWidth; height = iHeight; }
