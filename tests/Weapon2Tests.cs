@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,6 +42,10 @@ public class Weapon2Tests : IDisposable {
 		return placed.AddComponent<T>();
 	}
 
+	static void NoError() {
+		Assert.DoesNotContain(Host.Logs, iLog => iLog.StartsWith("Error"));
+	}
+
 	static GameObject Wall() {
 		GameObject wall = new GameObject("Floor", typeof(BoxCollider));
 		wall.tag = GHConst.TAG_WALL;
@@ -52,7 +55,6 @@ public class Weapon2Tests : IDisposable {
 	[Fact]
 	public void ThorsHammerDropsParksSpinsWhenDraggedHomesOnAFastReleaseAndIsThrownOut() {
 		BossScript boss = Boot();
-		Asset("ThorsHammer").rigidbody.mass = 15;
 		GameObject hammer = Launch(WeaponID.ThorsHammer);
 		Rigidbody body = hammer.rigidbody;
 		Host.Frame();
@@ -69,6 +71,8 @@ public class Weapon2Tests : IDisposable {
 		Vector3 at = hammer.transform.position;
 		for (int i = 0; i < 60; i++) {
 			TestPlayScene.Touch(at += Vector3.up * 0.01f, true);
+			// A steady drag gives a steady velocity (after the first move onto the finger).
+			Assert.True(i < 2 || Mathf.Abs(body.velocity.y - 0.3f) < 1e-3f);
 		}
 		Assert.Equal(-50, body.angularVelocity.z, 3);
 		TestPlayScene.Touch(at, false);
@@ -81,6 +85,7 @@ public class Weapon2Tests : IDisposable {
 		Assert.Empty(hammer.GetComponentsInChildren<BoxCollider>());
 		Host.Run(2f);
 		Assert.True(hammer == null);
+		NoError();
 	}
 
 	[Fact]
@@ -88,9 +93,6 @@ public class Weapon2Tests : IDisposable {
 		BossScript boss = Boot();
 		// Nothing falls: the floor would hold the hammer.
 		Physics.gravity = Vector3.zero;
-		GameObject asset = Asset("ThorsHammer");
-		asset.GetComponent<ThorsHammerWeaponScript>().triggerDelay = new float[] {0.2f, 0.2f};
-		asset.transform.Find("HammerHead").collider.isTrigger = true;
 		GameObject hammer = Launch(WeaponID.ThorsHammer);
 		GameObject head = hammer.transform.Find("HammerHead").gameObject, body = boss.body.gameObject;
 		Host.Frame();
@@ -102,7 +104,7 @@ public class Weapon2Tests : IDisposable {
 		Host.Collide(head, body);
 		Host.Collide(head, body);
 		Assert.Equal(190, boss.hitPoints);
-		Host.Run(0.2f);
+		Host.Run(0.5f);
 		TestPlayScene.Touch(at, true);
 		Host.Collide(head, body);
 		Assert.Equal(180, boss.hitPoints);
@@ -114,6 +116,7 @@ public class Weapon2Tests : IDisposable {
 		Host.Collide(head, body);
 		Assert.Equal(180, boss.hitPoints);
 		Assert.True(hammer.rigidbody.isKinematic);
+		NoError();
 	}
 
 	[Fact]
@@ -121,7 +124,6 @@ public class Weapon2Tests : IDisposable {
 		BossScript boss = Boot();
 		// The floor would hold the sword.
 		Physics.gravity = Vector3.zero;
-		Asset("VikingSword").GetComponent<HeroSwordWeaponScript>().bloodPrefab = Asset("VikingSwordBlood");
 		GameObject sword = Launch(WeaponID.VikingSword);
 		Host.Run(0.5f);
 		Vector3 at = sword.transform.position;
@@ -145,6 +147,7 @@ public class Weapon2Tests : IDisposable {
 		Host.Collide(blade, boss.body.gameObject, Vector3.left * 20, at);
 		Assert.True(boss.IsBossDead());
 		Assert.Null(boss.head.GetComponent<Joint>());
+		NoError();
 	}
 
 	[Fact]
@@ -170,6 +173,9 @@ public class Weapon2Tests : IDisposable {
 		TestPlayScene.Touch(AT, true);
 		TestPlayScene.Touch(AT + Vector3.up * 0.1f, true);
 		Assert.True(manager.position == new Vector3(0.8f, 0.1f, -0.54f));
+		// The web pulses and each spider crawls off its start.
+		Assert.NotEqual(Vector3.one, manager.Find("spiderWeb/webImage").localScale);
+		Assert.All(new[] { "spider1", "spider2", "spider3" }, iSpider => Assert.NotEqual(Vector3.zero, manager.Find(iSpider).localPosition));
 		TestPlayScene.Touch(AT, false);
 		Assert.Equal(GHConst.POS_OFF_SCREEN, manager.position);
 
@@ -190,6 +196,7 @@ public class Weapon2Tests : IDisposable {
 		Host.Run(2f);
 		Assert.Equal(hitPoints, boss.hitPoints);
 		Assert.True(spider.rigidbody.velocity.x > 0);
+		NoError();
 	}
 
 	[Fact]
@@ -197,10 +204,6 @@ public class Weapon2Tests : IDisposable {
 		BossScript boss = Boot();
 		// The tube man stands on the floor.
 		Physics.gravity = Vector3.zero;
-		TubeManWeaponScript asset = Asset("TubeMan").GetComponent<TubeManWeaponScript>();
-		asset.leftArm = asset.transform.Find("leftArm").gameObject;
-		asset.rightArm = asset.transform.Find("rightArm").gameObject;
-		asset.leftArm.collider.isTrigger = asset.rightArm.collider.isTrigger = true;
 		TubeManWeaponScript tubeMan = Launch(WeaponID.TubeMan).GetComponent<TubeManWeaponScript>();
 		Rigidbody arm = tubeMan.rightArm.rigidbody;
 		Host.Run(2f);
@@ -218,6 +221,14 @@ public class Weapon2Tests : IDisposable {
 		Host.Run(0.5f);
 		Host.Stay(tubeMan.leftArm, boss.head.gameObject);
 		Assert.Equal(180, boss.hitPoints);
+
+		// The arm's kill is the tube man's.
+		WeaponID killer = WeaponID.None;
+		BossScript.bossDeathDelegate += (iDramatic, iBossID, iWeaponID, iBodyPart) => killer = iWeaponID;
+		boss.hitPoints = 10;
+		Host.Collide(tubeMan.rightArm, boss.head.gameObject);
+		Assert.Equal(WeaponID.TubeMan, killer);
+		NoError();
 	}
 
 	[Fact]
@@ -299,8 +310,6 @@ public class Weapon2Tests : IDisposable {
 	[Fact]
 	public void TheTestRopesLineFollowsItsRopeSections() {
 		Boot();
-		TestRopeWeaponScript asset = Asset("TestRope").GetComponent<TestRopeWeaponScript>();
-		asset.ropeSections = asset.GetComponentsInChildren<SphereCollider>(true).Select(iSection => iSection.gameObject).ToArray();
 		TestRopeWeaponScript rope = Launch(WeaponID.TestRope).GetComponent<TestRopeWeaponScript>();
 		LineRenderer line = rope.GetComponent<LineRenderer>();
 		Host.Run(0.5f);
@@ -310,5 +319,6 @@ public class Weapon2Tests : IDisposable {
 		Host.Frame(0.01f);
 		Assert.Equal(first, line.GetPosition(0));
 		Assert.NotEqual(first, rope.ropeSections[0].transform.position);
+		NoError();
 	}
 }
