@@ -90,13 +90,8 @@ public class GHToolTests {
 	public void PromotionPanelShowsThePromotion() {
 		GameModel gameModel = TestScene.BootGame();
 		gameModel.playerInfo.iapPromotionStartTime = gameModel.GetCurrentDateTime().AddHours(-1);
-		GameObject panel = new GameObject("IAPPromotionPanel");
-		IAPPromotionPanelScript promotion = panel.AddComponent<IAPPromotionPanelScript>();
-		promotion.titleText = new GameObject("Title").AddComponent<SpriteText>();
-		promotion.descriptionText = new GameObject("Description").AddComponent<SpriteText>();
-		promotion.actQuickText = new GameObject("ActQuick").AddComponent<SpriteText>();
-		promotion.timerText = new GameObject("Timer").AddComponent<SpriteText>();
-		promotion.darkBackground = new GameObject("Dark").AddComponent<tk2dSprite>();
+		GameObject panel = GHTool.CreatePanel(Resources.Load("HUD/IAPPromotionPanelPrefab") as GameObject);
+		IAPPromotionPanelScript promotion = panel.GetComponent<IAPPromotionPanelScript>();
 		Host.Frame();
 
 		Assert.Equal("50% BONUS!", promotion.titleText.Text);
@@ -119,6 +114,7 @@ public class GHToolTests {
 		GameModel.language = Language.English;
 		Assert.Equal("50% BONUS!", promotion.titleText.Text);
 		Assert.Equal(Localization.GetLocalizedString(114), promotion.descriptionText.Text);
+		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
