@@ -25,9 +25,7 @@ public class FishMarketScreenCrackScript : MonoBehaviour
 			{
 				Color tempColor = sprite.color;
 				float deltaTime = Time.deltaTime;
-				// Alpha drops at fadeTime per second over fadeTime seconds, so it only reaches
-				// zero when fadeTime is 1.
-				tempColor.a -= fadeTime * deltaTime;
+				tempColor.a -= deltaTime / fadeTime;
 				
 				sprite.color = tempColor;
 				
