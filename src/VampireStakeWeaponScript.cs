@@ -42,13 +42,11 @@ public class VampireStakeWeaponScript : ArrowWeaponScript {
 				bossHitGO = GetExplosionPrefabOnBoss();
 				GHTool.PlaySound( collideBossSounds, iCollider.transform.position );
 				SendBossDamage( iCollider );
-				// The reset to false is overwritten just below, so every boss hit ends with
-				// hasCollided set.
+				hasDamagedBoss = true;
+				hasCollided = true;
 				if ( !willAttachToBoss ) {
 					hasCollided = false;
 				}
-				hasDamagedBoss = true;
-				hasCollided = true;
 			}
 			else if ( iCollider.gameObject.tag == GHConst.TAG_WALL || doWallExplosionOnOthers ) {
 
