@@ -8,9 +8,10 @@ public class WeaponTests : IDisposable {
 
 	public void Dispose() {
 		GameModel.isRatedR = false;
+		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
-	// A component of the loaded prefab asset, for the values the inspector would set.
+	// A component of the loaded prefab asset, for a random outcome's chance.
 	static T Asset<T>(string iName) where T : Component {
 		return (Resources.Load("Weapons/" + iName) as GameObject).GetComponent<T>();
 	}
@@ -35,142 +36,93 @@ public class WeaponTests : IDisposable {
 		return Take(iWeaponID + "(Clone)");
 	}
 
+	// No shipped prefab holds a tagged wall (the stages' outer walls are untagged triggers), so a
+	// plain one stands in for the level's walls.
+	static GameObject Wall() {
+		GameObject wall = new GameObject("Wall", typeof(BoxCollider));
+		wall.tag = GHConst.TAG_WALL;
+		return wall;
+	}
+
 	[Fact]
-	public void TheManagerThrowsBySwipeSpeedAutoFiresKeepsItsCountSeversOnKillAndGoesWhenDone() {
+	public void KnivesFlyBySwipeSpeedStickAndBleedInRatedRAndTheCountRemovesTheOldestKnifeOrTack() {
 		PlayScene playScene = TestPlayScene.Boot();
 		BossScript boss = playScene.GetBoss();
-		WeaponManager asset = Asset<WeaponManager>("ThrowingKnifeManager");
-		asset.canAutoFire = true;
-		asset.coolDownAutoFire = new float[] {0.45f, 0.45f};
-		asset.maximumCount = new int[] {3, 3};
+		GameModel.isRatedR = true;
 		playScene.SelectWeapon(WeaponID.ThrowingKnife);
 		WeaponManager manager = Manager<WeaponManager>(WeaponID.ThrowingKnife);
 
-		// Held 1.2 s: a throw after 0.5 s, another 0.45 s later.
-		TestPlayScene.Touch(FROM, true);
-		Host.Run(1.2f);
-		TestPlayScene.Touch(FROM, false);
-		Host.Run(0.5f);
-		GameObject first = Take("ThrowingKnife(Clone)");
-		Take("ThrowingKnife(Clone)");
-		Assert.Equal(2, manager.GetWeaponCount());
-
 		// 0.5 units in two frames is fast enough for the full force (300, 10 units/s in a frame);
 		// 0.2 units gives 30% of it; a tap throws up at the 10% floor.
-		Assert.Equal(10, Throw(WeaponID.ThrowingKnife, FROM, FROM + Vector3.right * 0.5f).rigidbody.velocity.x, 1);
+		GameObject first = Throw(WeaponID.ThrowingKnife, FROM, FROM + Vector3.right * 0.5f);
+		Assert.Equal(10, first.rigidbody.velocity.x, 1);
 		Assert.Equal(3, Throw(WeaponID.ThrowingKnife, FROM, FROM + Vector3.right * 0.2f).rigidbody.velocity.x, 1);
-		Assert.True(first == null);
-		Vector3 tapped = Throw(WeaponID.ThrowingKnife, FROM, FROM).rigidbody.velocity;
-		Assert.InRange(tapped.y, 0.5f, 0.7f);
-		Assert.Equal(3, manager.GetWeaponCount());
-		manager.maxCountPreventsCreation = true;
-		Assert.Null(Throw(WeaponID.ThrowingKnife, FROM, FROM));
-		Assert.Equal(3, manager.GetWeaponCount());
+		Assert.InRange(Throw(WeaponID.ThrowingKnife, FROM, FROM).rigidbody.velocity.y, 0.5f, 0.7f);
 
-		GameModel.isRatedR = true;
-		manager.severLimbsOnKill = WeaponManager.Sever.allLimbs;
-		manager.severChance = 1;
-		boss.hitPoints = 5;
-		Host.Collide(GameObject.Find("taken" + (taken - 1)), boss.body.gameObject);
-		Assert.True(boss.IsBossDead());
-		Assert.Null(boss.head.GetComponent<Joint>());
-		Assert.Null(boss.leftFoot.GetComponent<Joint>());
-
-		playScene.SelectWeapon(WeaponID.Thumbtack);
-		Host.Run(1.5f);
-		Assert.True(manager != null);
-		for (int i = 0; i < 3; i++) {
-			GameObject.Find("taken" + (taken - 1 - i)).GetComponent<WeaponScript>().DestroyWeapon();
-		}
-		Host.Frame();
-		Assert.True(manager == null);
-	}
-
-	[Fact]
-	public void AWeaponHitsOnceAtItsLevelAndTheManagerRemovesOnlyItsOwnOldest() {
-		PlayScene playScene = TestPlayScene.Boot();
-		BossScript boss = playScene.GetBoss();
-		GameModel.isRatedR = true;
-		Asset<WeaponScript>("ThrowingKnife").explosionPSRROnBossPrefab = new GameObject[] {null, new GameObject("Gore")};
-		Asset<WeaponManager>("ThumbtackManager").maximumCount = new int[] {1, 1};
-		playScene.SelectWeapon(WeaponID.ThrowingKnife);
-		GameModel.instance.playerInfo.weaponLevel[(int)WeaponID.ThrowingKnife] = 1;
-		GameModel.instance.GetWeaponInfo(WeaponID.ThrowingKnife);
-
-		GameObject knife = Throw(WeaponID.ThrowingKnife, FROM, FROM);
-		Host.Collide(knife, boss.body.gameObject);
-		Host.Collide(knife, boss.head.gameObject);
-		Assert.Equal(180, boss.hitPoints);
-		Assert.NotNull(GameObject.Find("Gore(Clone)"));
-
-		playScene.SelectWeapon(WeaponID.Thumbtack);
-		GameObject tack = Throw(WeaponID.Thumbtack, FROM, FROM);
-		Throw(WeaponID.Thumbtack, FROM, FROM);
-		Assert.True(tack == null && knife != null);
-
-		WeaponManager knifeManager = Manager<WeaponManager>(WeaponID.ThrowingKnife);
-		knife.GetComponent<WeaponScript>().DestroyWeapon();
-		knife.GetComponent<WeaponScript>().DestroyWeapon();
-		Assert.Equal(0, knifeManager.GetWeaponCount());
-	}
-
-	[Fact]
-	public void KnivesAndTacksStickToTheBossOrAWallAndTacksSpurtBloodInRatedR() {
-		PlayScene playScene = TestPlayScene.Boot();
-		BossScript boss = playScene.GetBoss();
-		GameModel.isRatedR = true;
-		ThumbtackWeaponScript tackAsset = Asset<ThumbtackWeaponScript>("Thumbtack");
-		tackAsset.chanceToBloodSpurt = 1;
-		tackAsset.RatedRBloodSpurtPrefab = new GameObject("Spurt");
-		GameObject wall = new GameObject("Wall", typeof(BoxCollider));
-		wall.tag = GHConst.TAG_WALL;
-		playScene.SelectWeapon(WeaponID.ThrowingKnife);
-
+		// It sticks at its thrown angle, hurts and bleeds once.
 		GameObject knife = Throw(WeaponID.ThrowingKnife, FROM, FROM + new Vector3(0.5f, 0.5f, 0));
 		float thrownAngle = knife.transform.eulerAngles.z;
 		knife.transform.Rotate(0, 0, 90);
 		Host.Collide(knife, boss.head.gameObject);
+		Host.Collide(knife, boss.head.gameObject);
 		Assert.Same(boss.head.transform, knife.transform.parent);
 		Assert.Equal(thrownAngle, knife.transform.eulerAngles.z, 1);
 		Assert.Equal(190, boss.hitPoints);
+		Assert.NotNull(Take("BloodSpurt(Clone)"));
+		GameObject wall = Wall();
 		GameObject wallKnife = Throw(WeaponID.ThrowingKnife, FROM, FROM);
 		Host.Collide(wallKnife, wall);
 		Assert.Same(wall.transform, wallKnife.transform.parent);
 
+		// A maxed knife hurts twice as much; the sixth knife removes the first.
+		GameModel.instance.playerInfo.weaponLevel[(int)WeaponID.ThrowingKnife] = 1;
+		GameModel.instance.GetWeaponInfo(WeaponID.ThrowingKnife);
+		Host.Collide(Throw(WeaponID.ThrowingKnife, FROM, FROM), boss.body.gameObject);
+		Assert.Equal(170, boss.hitPoints);
+		Assert.True(first == null);
+		Assert.Equal(5, manager.GetWeaponCount());
+
+		// A tack sticks and may spurt blood (its chance made sure); over the count it removes only
+		// the oldest tack.
+		Asset<ThumbtackWeaponScript>("Thumbtack").chanceToBloodSpurt = 1;
 		playScene.SelectWeapon(WeaponID.Thumbtack);
 		GameObject tack = Throw(WeaponID.Thumbtack, FROM, FROM);
 		Host.Collide(tack, boss.body.gameObject);
 		Assert.Same(boss.body.transform, tack.transform.parent);
-		Assert.NotNull(tack.transform.Find("Spurt(Clone)"));
+		Assert.NotNull(tack.transform.Find("BloodSpurt(Clone)"));
+		for (int i = 0; i < 5; i++) {
+			Throw(WeaponID.Thumbtack, FROM, FROM);
+		}
+		Assert.True(tack == null && knife != null);
 	}
 
 	[Fact]
-	public void AStakeSticksOrPassesThroughGettingBloodierWithAnExitBurstAndABrainChunk() {
+	public void AStakeSticksOrPassesThroughGettingBloodierWithBurstsABrainChunkAndAWallBurst() {
 		PlayScene playScene = TestPlayScene.Boot();
 		BossScript boss = playScene.GetBoss();
 		GameModel.isRatedR = true;
+		// The stake's roll at its start: this one passes through.
 		VampireStakeWeaponScript asset = Asset<VampireStakeWeaponScript>("VampireStake");
-		asset.collider.isTrigger = true;
-		asset.ArrowImage = asset.transform.Find("ArrowImage").gameObject;
-		asset.HalfBloodyImage = "VampireStakeHalfBloody";
-		asset.BloodyImage = "VampireStakeBloody";
-		asset.BrainChunks = new GameObject("Brain", typeof(Rigidbody), typeof(tk2dSprite));
-		asset.explosionPSOnBossPrefab = new GameObject[] {new GameObject("Burst"), null};
 		asset.chanceToStuckToBoss = 0;
-		asset.willAttachToBoss = false;
 		playScene.SelectWeapon(WeaponID.VampireStake);
 
 		GameObject stake = Throw(WeaponID.VampireStake, FROM, FROM);
 		tk2dSprite sprite = stake.transform.Find("ArrowImage").GetComponent<tk2dSprite>();
 		Host.Collide(stake, boss.head.gameObject);
 		Assert.Equal(190, boss.hitPoints);
-		Assert.NotNull(Take("Burst(Clone)"));
+		Assert.NotNull(Take("VampireStakeBurst(Clone)"));
 		Host.Exit(stake, boss.head.gameObject);
 		Host.Run(0.2f);
-		Assert.NotNull(Take("Burst(Clone)"));
-		Assert.NotNull(GameObject.Find("Brain(Clone)"));
+		Assert.NotNull(Take("VampireStakeBurst(Clone)"));
+		Assert.NotNull(GameObject.Find("BrainChunk(Clone)"));
 		Assert.Equal(sprite.GetSpriteIdByName("VampireStakeBloody"), sprite.spriteId);
 		Assert.Null(stake.transform.parent);
+		// Through the boss, it bursts on the wall it reaches and sticks there.
+		GameObject wall = Wall();
+		Host.Collide(stake, wall);
+		Host.Frame();
+		Assert.NotNull(GameObject.Find("VampireStakeWallBurst(Clone)"));
+		Assert.Same(wall.transform, stake.transform.parent);
 
 		asset.chanceToStuckToBoss = 1;
 		stake = Throw(WeaponID.VampireStake, FROM, FROM);
@@ -182,13 +134,10 @@ public class WeaponTests : IDisposable {
 	}
 
 	[Fact]
-	public void TheGrenadesExplosionHurtsTheBossAndSpawnsAVortexThatPullsThenExplodes() {
+	public void TheGrenadeHurtsTheBossAndSpawnsAVortexThatPullsThenExplodesAndItsManagerGoesAfterIt() {
 		PlayScene playScene = TestPlayScene.Boot();
 		BossScript boss = playScene.GetBoss();
 		Physics.gravity = Vector3.zero;
-		GameObject vortexAsset = Resources.Load("Weapons/Vortex") as GameObject;
-		Asset<VortexGrenadeWeaponScript>("VortexGrenade").vortexPrefab = vortexAsset;
-		vortexAsset.GetComponent<WeaponScript>().explosionPSOnBossPrefab = new GameObject[] {new GameObject("VortexBoom"), null};
 		playScene.SelectWeapon(WeaponID.VortexGrenade);
 		WeaponManager manager = Manager<WeaponManager>(WeaponID.VortexGrenade);
 
@@ -209,11 +158,16 @@ public class WeaponTests : IDisposable {
 		Host.Frame();
 		Vector3 toVortex = vortex.transform.position - boss.head.transform.position;
 		Assert.True(Vector3.Dot(boss.head.rigidbody.velocity, toVortex) > 0);
-		Assert.Null(GameObject.Find("VortexBoom(Clone)"));
-		Host.Run(2f);
+		Assert.Null(GameObject.Find("VortexExplosion(Clone)"));
+
+		// Another weapon is selected: the manager stays while its vortex does.
+		playScene.SelectWeapon(WeaponID.Thumbtack);
+		Host.Run(1.5f);
+		Assert.True(manager != null);
+		Host.Run(0.5f);
 		Assert.True(vortex == null);
-		Assert.NotNull(GameObject.Find("VortexBoom(Clone)"));
-		Assert.Equal(0, manager.GetWeaponCount());
+		Assert.NotNull(GameObject.Find("VortexExplosion(Clone)"));
+		Assert.True(manager == null);
 	}
 
 	[Fact]
@@ -221,25 +175,21 @@ public class WeaponTests : IDisposable {
 		PlayScene playScene = TestPlayScene.Boot();
 		Physics.gravity = Vector3.zero;
 		GameModel.isRatedR = true;
-		WaterGunWeaponManager asset = Asset<WaterGunWeaponManager>("WaterGunManager");
-		asset.waterGunPump = asset.transform.Find("Pump").gameObject;
-		asset.hotWaterTank = asset.transform.Find("HotWaterTank").GetComponent<tk2dSprite>();
-		asset.hotWaterCreatePS = new GameObject("Steam");
-		asset.shotPSOnBulletCreationPrefab = new GameObject[] {new GameObject("Splash", typeof(ParticleSystem)), null};
-		asset.ammoCount = new int[] {4, 4};
 		playScene.SelectWeapon(WeaponID.WaterGun);
-		Transform pump = Manager<Transform>(WeaponID.WaterGun).Find("Pump");
+		Transform gun = Manager<Transform>(WeaponID.WaterGun);
+		Transform pump = gun.Find("Pump");
+		tk2dSprite tank = gun.Find("HotWaterTank").GetComponent<tk2dSprite>();
 		Vector3 target = new Vector3(0.8f, 0.5f, 0);
 
-		// One shot a frame; the last of the 4 rounds (under 30%) flows at 1/1.2 of the speed.
-		for (int i = 0; i < 4; i++) {
+		// One shot a frame; the last of the 100 rounds (under 30%) flows at 1/30 of the speed.
+		float[] speeds = new float[100];
+		for (int i = 0; i < 100; i++) {
 			TestPlayScene.Touch(target, true);
+			speeds[i] = Take("WaterGunShot(Clone)").particleSystem.startSpeed;
 		}
 		TestPlayScene.Touch(target, false);
-		Assert.Equal(10, Take("Splash(Clone)").particleSystem.startSpeed, 3);
-		Take("Splash(Clone)");
-		Take("Splash(Clone)");
-		Assert.Equal(10 / 1.2f, Take("Splash(Clone)").particleSystem.startSpeed, 3);
+		Assert.Equal(10, speeds[0], 3);
+		Assert.Equal(10 / 30f, speeds[99], 3);
 		while (Take("WaterGun(Clone)") != null) {
 		}
 
@@ -253,12 +203,14 @@ public class WeaponTests : IDisposable {
 		Assert.Equal(0, pump.localPosition.y, 3);
 		Host.Run(2.2f);
 
-		// The first reload of a new player is hot water.
+		// The first reload of a new player is hot water: the tank shows, the shots steam.
+		Assert.Equal(1, tank.color.a, 3);
 		BossScript boss = playScene.GetBoss();
 		tk2dSprite head = boss.head.GetBodyPartSprite();
 		for (int i = 0; i < 2; i++) {
 			TestPlayScene.Touch(target, true);
 			TestPlayScene.Touch(target, false);
+			Assert.NotNull(Take("WaterGunHotSteam(Clone)"));
 			Host.Collide(Take("WaterGun(Clone)"), boss.head.gameObject);
 			Host.Run(2f);
 			Assert.Equal(0.5f, head.color.g, 2);
@@ -268,7 +220,7 @@ public class WeaponTests : IDisposable {
 	}
 
 	[Fact]
-	public void TheCauldronTrapsTheHeadOrTorsoUntilTheJointBreaksItGoesOrTheBossDiesAndBoilsOnItsCooldown() {
+	public void TheCauldronTrapsTheHeadOrTorsoUntilTheJointBreaksTheNextComesOrItBoilsTheBossToDeath() {
 		PlayScene playScene = TestPlayScene.Boot();
 		BossScript boss = playScene.GetBoss();
 		Physics.gravity = Vector3.zero;
@@ -287,11 +239,12 @@ public class WeaponTests : IDisposable {
 
 		Host.Collide(tip, boss.head.gameObject);
 		Assert.Same(boss.head.rigidbody, cauldron.GetComponent<FixedJoint>().connectedBody);
-		cauldron.GetComponent<WeaponScript>().DestroyWeapon();
-		Assert.Equal(Vector3.one, boss.head.transform.localScale);
 
-		// The box inside a cauldron hurts a part staying in it once every 0.5 s.
+		// The next cauldron removes this one, which lets the boss go; the box inside a cauldron
+		// hurts a part staying in it once every 0.5 s.
 		cauldron = Throw(WeaponID.WitchCauldron, FROM, FROM);
+		Assert.True(tip == null);
+		Assert.Equal(Vector3.one, boss.head.transform.localScale);
 		GameObject box = cauldron.transform.Find("TriggerBox").gameObject;
 		float hitPoints = boss.hitPoints;
 		Host.Stay(box, boss.body.gameObject);
@@ -304,7 +257,13 @@ public class WeaponTests : IDisposable {
 		Host.Collide(cauldron.transform.Find("Tip").gameObject, boss.body.gameObject);
 		Assert.Equal(Vector3.zero, boss.leftFoot.transform.localScale);
 		Host.Run(1.1f);
-		boss.AttackBoss(boss.hitPoints, 0, WoundID.None, WeaponID.None, boss.body);
+		WeaponID killer = WeaponID.None;
+		BossScript.bossDeathDelegate += (iDramatic, iBossID, iWeaponID, iPart) => killer = iWeaponID;
+		while (!boss.IsBossDead()) {
+			Host.Run(0.5f);
+			Host.Stay(box, boss.body.gameObject);
+		}
+		Assert.Equal(WeaponID.WitchCauldron, killer);
 		Host.Run(0.1f);
 		Assert.Null(cauldron.GetComponent<FixedJoint>());
 		Assert.Equal(Vector3.one, boss.leftFoot.transform.localScale);
