@@ -6,7 +6,7 @@ using System.Collections;
 /// on each DetonatableObjectScript it reaches (ArrowWeaponScript.DetonateObject).
 /// </summary>
 public class DetonatableObjectScript : MonoBehaviour {
-	protected float detonateDelay;
+	public float detonateDelay;
 
 	protected virtual IEnumerator DetonateWithDelayIEnum() {
 		yield break;
