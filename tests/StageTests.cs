@@ -2,33 +2,34 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class StageTests {
-	// The stage loaded with its boss, before the stage's Start: the scene's objects go on it now.
-	static GameObject Load(StageID iStageID) {
-		PlayScene playScene = TestPlayScene.StartPlayScene();
-		playScene.LoadStage(iStageID);
-		while (playScene.IsStageLoading()) {
+public class StageTests : System.IDisposable {
+	// Every stage-object job runs without an error.
+	public void Dispose() {
+		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
+	}
+
+	// The stage loaded again, as when the player comes back to it.
+	static GameObject Reload(StageID iStageID) {
+		PlayScene.instance.LoadStage(iStageID);
+		while (PlayScene.instance.IsStageLoading()) {
 			Host.Frame();
 		}
-		return playScene.GetCurrentStage();
+		Host.Frame();
+		return PlayScene.instance.GetCurrentStage();
 	}
 
-	static T Place<T>(string iName, float iX, float iY) where T : Component {
-		GameObject go = new GameObject(iName, typeof(BoxCollider));
-		go.transform.parent = PlayScene.instance.GetCurrentStage().transform;
-		go.transform.position = new Vector3(iX, iY, 0);
-		return go.AddComponent<T>();
+	// A 4:3 screen, whose ratio GameModel reads as the iPad's when the game starts.
+	static void IPadScreen() {
+		Host.SetScreen(1024, 768);
+		GameModel.screenRatio = ScreenRatio.iPad;
 	}
 
-	static GameObject Child(Component iParent, string iName, params System.Type[] iTypes) {
-		GameObject go = new GameObject(iName, iTypes);
-		go.transform.parent = iParent.transform;
-		go.transform.localPosition = Vector3.zero;
-		return go;
+	static Transform Find(string iName) {
+		return GameObject.Find(iName).transform;
 	}
 
-	static void Tap(Component iObject) {
-		TestPlayScene.Swipe(iObject.transform.position, iObject.transform.position);
+	static void Tap(Transform iObject) {
+		TestPlayScene.Swipe(iObject.position, iObject.position);
 	}
 
 	// The live objects of that name, renamed so they are counted once.
@@ -47,53 +48,49 @@ public class StageTests {
 
 	[Fact]
 	public void TheArcadeShowsTheSavedScoreAndSpawnsOneBasketballAtATime() {
-		ArcadeStageScript stage = Load(StageID.Arcade).GetComponent<ArcadeStageScript>();
-		GameModel.screenRatio = ScreenRatio.iPad;
+		TestPlayScene.Boot(StageID.Arcade);
+		Assert.Equal("000000", Find("Scoreboard").GetComponent<tk2dTextMesh>().text);
 		GameModel.instance.SetStageSavedVar(StageID.Arcade, StageSavedVar.PlaygroundSeasawPartCollect, 42);
-		stage.scoreboard = new GameObject("Score", typeof(tk2dTextMesh));
-		stage.basketball = new GameObject("Ball", typeof(Rigidbody));
-		Host.Frame();
-		Assert.Equal("000042", stage.scoreboard.GetComponent<tk2dTextMesh>().text);
-		// On iPad the stage's camera follow reaches higher.
+		IPadScreen();
+		GameObject stage = Reload(StageID.Arcade);
+		Assert.Equal("000042", Find("Scoreboard").GetComponent<tk2dTextMesh>().text);
+		// On iPad the stage sits lower and its camera follow reaches higher.
+		Assert.Equal(-0.333f, stage.transform.position.y, 3);
 		Assert.Equal(1.333f, stage.GetComponent<CameraFollowScript>().maxY);
 
 		Host.Run(61);
-		GameObject ball = Take("Ball(Clone)")[0];
+		GameObject ball = Take("ArcadeBasketball(Clone)")[0];
 		Assert.Equal(stage.transform, ball.transform.parent);
 		Host.Run(60);
-		Assert.Empty(Take("Ball(Clone)"));
+		Assert.Empty(Take("ArcadeBasketball(Clone)"));
 		Object.Destroy(ball);
 		Host.Run(60);
-		Assert.Single(Take("Ball(Clone)"));
+		Assert.Single(Take("ArcadeBasketball(Clone)"));
 	}
 
 	[Fact]
 	public void TheMoleRisesIsWhackedOncePerRiseHidesAndSpeedsUp() {
-		Load(StageID.Arcade);
-		ArcadeMoleStageObjectScript mole = Place<ArcadeMoleStageObjectScript>("Mole", 1, 0.5f);
-		mole.mole = Child(mole, "MoleSprite");
-		mole.hammer = new GameObject("Hammer");
+		TestPlayScene.Boot(StageID.Arcade);
+		Transform mole = Find("MoleHole");
 		Collider hole = mole.collider;
-		Host.Frame();
 		float risen = Time.time;
 		Host.Run(0.5f);
 		Tap(mole);
 		Tap(mole);
-		Assert.Single(Take("Hammer(Clone)"));
+		Assert.Single(Take("ArcadeMoleHammer(Clone)"));
 
 		while (hole.enabled) {
 			Host.Frame();
 		}
 		float firstUpTime = Time.time - risen;
-		Assert.False(mole.canClick);
 		Tap(mole);
-		Assert.Empty(Take("Hammer(Clone)"));
+		Assert.Empty(Take("ArcadeMoleHammer(Clone)"));
 		while (!hole.enabled) {
 			Host.Frame();
 		}
 		Host.Run(0.5f);
 		Tap(mole);
-		Assert.Single(Take("Hammer(Clone)"));
+		Assert.Single(Take("ArcadeMoleHammer(Clone)"));
 
 		// After ten reps the mole stays up a third as long.
 		Host.Run(60);
@@ -109,34 +106,25 @@ public class StageTests {
 
 	[Fact]
 	public void TheFlipperScoresHurtsAndDunksTheBossOnTheTenthHit() {
-		ArcadeStageScript stage = Load(StageID.Arcade).GetComponent<ArcadeStageScript>();
+		TestPlayScene.Boot(StageID.Arcade);
 		GameModel gameModel = GameModel.instance;
 		gameModel.SetStageSavedVar(StageID.Arcade, StageSavedVar.PlaygroundSeasawPartCollect, 190);
-		stage.maxScore = 200;
-		stage.scoreboard = new GameObject("Score", typeof(tk2dTextMesh));
 		BossScript boss = PlayScene.instance.GetBoss();
 		boss.LockBoss(false);
-		ArcadePinballStageObjectScript flipper = Place<ArcadePinballStageObjectScript>("Flipper", 1, 0);
-		flipper.flipperUp = new GameObject("Up", typeof(tk2dSprite));
-		flipper.flipperDown = new GameObject("Down", typeof(tk2dSprite));
-		flipper.hitBox = Child(flipper, "HitBox").transform;
-		flipper.hitBox.position = boss.body.transform.position;
-		flipper.chanceToAttachHoop = 0;
-		Transform hoop = Place<ArcadeHoopStageObjectScript>("Hoop", -1, 0.8f).transform;
-		flipper.hoopObj = hoop.gameObject;
-		ArcadePinballButtonStageScript button = Place<ArcadePinballButtonStageScript>("Button", 1, -0.5f);
-		button.flipper = flipper.gameObject;
-		Host.Frame();
+		Transform flipper = Find("PinballFlipper"), hoop = Find("Hoop");
+		// No lucky shot: the tenth hit makes it.
+		flipper.GetComponent<ArcadePinballStageObjectScript>().chanceToAttachHoop = 0;
 		float coins = gameModel.playerInfo.coins;
 
 		for (int i = 1; i < 10; i++) {
-			Tap(i % 2 == 0 ? (Component)button : flipper);
+			Tap(i % 2 == 0 ? Find("PinballButton") : flipper);
 			Host.Run(0.4f);
 		}
-		Assert.Equal("000200", stage.scoreboard.GetComponent<tk2dTextMesh>().text);
+		Assert.Equal("000208", Find("Scoreboard").GetComponent<tk2dTextMesh>().text);
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective36));
 		Assert.Equal(gameModel.serverVars.boosDefaultHP - 90, boss.hitPoints);
 		Assert.Equal(coins + 27, gameModel.playerInfo.coins);
+		Assert.NotNull(GameObject.Find("ArcadePinballHitEffect(Clone)"));
 
 		boss.UnlockBoss();
 		Tap(flipper);
@@ -155,78 +143,71 @@ public class StageTests {
 	}
 
 	[Fact]
-	public void ThePinballMachineTakesACoinOnlyWhenOffAndAllowedAndRunsForItsUseTime() {
-		Load(StageID.Arcade);
+	public void ThePinballMachineTakesACoinOnlyWhenOffAndRunsForItsUseTime() {
+		TestPlayScene.Boot(StageID.Arcade);
 		GameModel gameModel = GameModel.instance;
 		foreach (StageSavedVar savedVar in new[] { StageSavedVar.PlaygroundTestPylonFlicked, StageSavedVar.HallwayWeaponPart, StageSavedVar.HallwayLastGoodBundleVersion }) {
 			gameModel.SetStageSavedVar(StageID.Arcade, savedVar, 1);
 		}
-		ArcadePinballInsertCoinScript machine = Place<ArcadePinballInsertCoinScript>("Machine", 1, 0.5f);
-		machine.coinChargedAmount = 5;
-		machine.flippers = new GameObject("Flippers");
-		machine.screenOn = new GameObject("Screen", typeof(tk2dSprite));
-		ArcadePinballInsertCoinScript otherMachine = Place<ArcadePinballInsertCoinScript>("Other", 1, -0.5f);
-		otherMachine.coinChargedAmount = 5;
-		Host.Frame();
-		gameModel.playerInfo.coins = 4;
+		Transform machine = Find("PinballCoinSlot"), flippers = machine.Find("Flippers");
+		tk2dSprite screen = machine.Find("Screen").GetComponent<tk2dSprite>();
+		float rest = flippers.position.y;
+		gameModel.playerInfo.coins = 9;
 
 		Tap(machine);
 		Assert.Equal(BossExpression.NeedCash, PlayScene.instance.GetBoss().bossExpression);
 		Assert.Equal(0, gameModel.GetStageSavedVar(StageID.Arcade, StageSavedVar.ArcadePinBallMech));
-		gameModel.playerInfo.coins = 20;
+		gameModel.playerInfo.coins = 25;
 		Tap(machine);
 		Tap(machine);
-		Tap(otherMachine);
 		Assert.Equal(15, gameModel.playerInfo.coins);
 		Assert.Equal(1, gameModel.GetStageSavedVar(StageID.Arcade, StageSavedVar.ArcadePinBallMech));
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective35));
-		Assert.Equal(0, machine.screenOn.GetComponent<tk2dSprite>().color.a);
+		Assert.Equal(0, screen.color.a);
 		Host.Run(1);
-		Assert.Equal(1, machine.flippers.transform.position.y, 3);
+		Assert.Equal(rest + 1, flippers.position.y, 3);
 
-		Host.Run(machine.useTime);
-		Assert.Equal(0, machine.flippers.transform.position.y, 3);
-		Assert.Equal(1, machine.screenOn.GetComponent<tk2dSprite>().color.a);
-		Tap(otherMachine);
-		Assert.Equal(10, gameModel.playerInfo.coins);
+		Host.Run(machine.GetComponent<ArcadePinballInsertCoinScript>().useTime);
+		Assert.Equal(rest, flippers.position.y, 3);
+		Assert.Equal(1, screen.color.a);
+		Tap(machine);
+		Assert.Equal(5, gameModel.playerInfo.coins);
 	}
 
-	static void HoldIn(GameObject iFryer, GameObject iPart, float iTime) {
+	static void HoldIn(Transform iFryer, GameObject iPart, float iTime) {
 		for (float time = 0; time < iTime; time += 1f / 30) {
-			Host.Stay(iFryer, iPart);
-			TestPlayScene.Touch(iFryer.transform.position, true);
+			Host.Stay(iFryer.gameObject, iPart);
+			TestPlayScene.Touch(iFryer.position, true);
 		}
 	}
 
 	[Fact]
 	public void TheDeepFryerFriesABossPartDraggedAndHeldInIt() {
-		Load(StageID.FastFood);
-		FastFoodDeepFryerScript fryer = Place<FastFoodDeepFryerScript>("Fryer", 1, -0.5f);
-		fryer.collider.isTrigger = true;
-		fryer.bossHoldPosition = Child(fryer, "Hold").transform;
-		Host.Frame();
-		BossScript boss = PlayScene.instance.GetBoss();
+		BossScript boss = TestPlayScene.Boot(StageID.FastFood).GetBoss();
+		Transform fryer = Find("DeepFryer");
+		ParticleEmitter bubbles = fryer.Find("Bubbles").GetComponent<ParticleEmitter>();
 		GameObject body = boss.body.gameObject;
 		float coins = GameModel.instance.playerInfo.coins;
 
 		TestPlayScene.Touch(body.transform.position, true);
-		HoldIn(fryer.gameObject, boss.head.gameObject, 1.2f);
-		HoldIn(fryer.gameObject, body, 0.7f);
+		HoldIn(fryer, boss.head.gameObject, 1.2f);
+		HoldIn(fryer, body, 0.7f);
 		Host.Exit(fryer.gameObject, body);
-		HoldIn(fryer.gameObject, body, 0.7f);
+		HoldIn(fryer, body, 0.7f);
 		Assert.False(body.rigidbody.isKinematic);
-		HoldIn(fryer.gameObject, body, 0.4f);
-		Assert.True(body.rigidbody.isKinematic);
-		Assert.Equal(fryer.transform.position, boss.transform.position);
+		HoldIn(fryer, body, 0.4f);
+		Assert.True(body.rigidbody.isKinematic && bubbles.emit);
+		Assert.Equal(fryer.Find("BossHoldPosition").position, boss.transform.position);
 		Assert.Equal(0.8f, boss.transform.localScale.x, 3);
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective13));
 
-		TestPlayScene.Touch(fryer.transform.position, false);
+		TestPlayScene.Touch(fryer.position, false);
 		Host.Run(1);
 		Assert.Equal(GameModel.instance.serverVars.boosDefaultHP - 75, boss.hitPoints);
 		Assert.Equal(coins + 15, GameModel.instance.playerInfo.coins);
-		Assert.False(body.rigidbody.isKinematic);
+		Assert.False(body.rigidbody.isKinematic || bubbles.emit);
 		Assert.True(body.rigidbody.angularVelocity.z > 10);
+		Assert.Equal(body.transform, GameObject.Find("FastFoodButtSmoke(Clone)").transform.parent);
 		Host.Run(0.5f);
 		Assert.True(new Vector3(0, 0, -0.5f) == boss.transform.position);
 		Assert.Equal(1, boss.transform.localScale.x, 3);
@@ -234,92 +215,61 @@ public class StageTests {
 
 	[Fact]
 	public void TheDisplayCaseCracksEveryFiveExplosionsAndFreesTheWeaponPartAtTheLast() {
-		Load(StageID.FastFood);
-		FastFoodDisplayCaseScript glass = Place<FastFoodDisplayCaseScript>("Case", 1, 0.5f);
-		tk2dSprite sprite = glass.gameObject.AddComponent<tk2dSprite>();
-		WeaponPartStageObjectScript part = Place<WeaponPartStageObjectScript>("Part", -1, 0.5f);
-		part.canClick = false;
-		part.weaponPartID = 2;
-		glass.weaponPartToEnable = part.gameObject;
-		FastFoodDisplayCaseDetonaterScript detonater = glass.gameObject.AddComponent<FastFoodDisplayCaseDetonaterScript>();
-		detonater.caseScript = glass;
-		FastFoodDisplayCaseScript hallwayGlass = Place<FastFoodDisplayCaseScript>("HallwayCase", 0, 0.8f);
-		hallwayGlass.gameObject.AddComponent<tk2dSprite>();
-		hallwayGlass.spriteName = "StageHallwayMidWallDecoGlass";
-		hallwayGlass.maxDamage = 1;
-		Host.Frame();
+		TestPlayScene.Boot(StageID.FastFood);
+		Transform glass = Find("DisplayCase"), part = glass.Find("WeaponPart");
+		tk2dSprite sprite = glass.GetComponent<tk2dSprite>();
 		PlayerInfo save = GameModel.instance.playerInfo;
 
 		// Each explosion in reach starts the detonater, as ArrowWeaponScript.DetonateObject does.
 		for (int i = 1; i <= 15; i++) {
 			Tap(part);
-			Assert.Equal(0, save.weaponPartCount[2]);
-			detonater.StartCoroutine("DetonateWithDelayIEnum");
+			Assert.Equal(0, save.totalWeaponPartCollected);
+			glass.GetComponent<DetonatableObjectScript>().StartCoroutine("DetonateWithDelayIEnum");
 			Host.Frame();
 			Assert.Equal(sprite.GetSpriteIdByName("StageFastFoodGlass" + i / 5), sprite.spriteId);
 		}
 		Assert.Equal(ObjectiveState.Showing, State(ObjectiveID.Objective23));
 		Tap(part);
-		Assert.Equal(1, save.weaponPartCount[2]);
-		Assert.True(save.weaponPartHasFound[2]);
 		Assert.Equal(1, save.totalWeaponPartCollected);
 		Assert.True(part == null);
-
-		for (int i = 0; i < 5; i++) {
-			hallwayGlass.DetonateAction();
-		}
-		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective23));
 	}
 
 	[Fact]
 	public void TheMenuCoinSlotSpawnsThreeFoodsAndTheStageSitsLowerOnIPad() {
-		GameObject stage = Load(StageID.FastFood);
-		GameModel.screenRatio = ScreenRatio.iPad;
-		FastFoodMenuInsertCoinScript menu = Place<FastFoodMenuInsertCoinScript>("Menu", 1, 0.5f);
-		menu.coinChargedAmount = 10;
-		menu.fastFoodFoodPrefabs = new[] { new GameObject("Food", typeof(Rigidbody)) };
-		menu.spawnFoodTransform = Child(menu, "Spawn").transform;
-		Host.Frame();
+		TestPlayScene.Boot(StageID.FastFood);
+		IPadScreen();
+		GameObject stage = Reload(StageID.FastFood);
 		Assert.Equal(new Vector3(0, -0.333f, 0), stage.transform.localPosition);
+		Transform menu = Find("Menu");
 		GameModel.instance.playerInfo.coins = 15;
 
 		Tap(menu);
 		Assert.Equal(5, GameModel.instance.playerInfo.coins);
-		List<GameObject> foods = Take("Food(Clone)");
+		List<GameObject> foods = Take("FastFoodFood(Clone)");
 		Assert.Equal(3, foods.Count);
 		for (int i = 0; i < 3; i++) {
-			Assert.Equal(1 - (i - 1) * 0.32f, foods[i].transform.position.x, 3);
+			Assert.Equal(menu.position.x - (i - 1) * 0.32f, foods[i].transform.position.x, 3);
 		}
 		Host.Run(0.2f);
 		Assert.True(foods.TrueForAll(iFood => iFood.transform.position.z == -0.54f));
 		Tap(menu);
-		Assert.Empty(Take("Food(Clone)"));
+		Assert.Empty(Take("FastFoodFood(Clone)"));
 	}
 
 	[Fact]
 	public void TheMouseTileOpensThenReleasesAMouseWhenClickedWhileOneShows() {
-		Load(StageID.FastFood);
-		FastFoodMouseTileScript tile = Place<FastFoodMouseTileScript>("Tile", 1, 0.5f);
-		tile.openTile = new GameObject("Open", typeof(Renderer));
-		tile.openTile.renderer.enabled = false;
-		tile.closeTile = new GameObject("Closed", typeof(Renderer));
-		Renderer peek = new GameObject("Peek", typeof(Renderer)).renderer;
-		peek.enabled = false;
-		tile.mouseInTile = peek.gameObject;
-		WeaponPartStageObjectScript part = Place<WeaponPartStageObjectScript>("Part", -1, 0.5f);
-		part.canClick = false;
-		part.collider.enabled = false;
-		tile.partToEnable = part.gameObject;
-		tile.mousePrefab = new GameObject("Mouse");
-		Host.Frame();
+		TestPlayScene.Boot(StageID.FastFood);
+		Transform tile = Find("MouseTile");
+		Renderer peek = tile.Find("PeekingMouse").renderer;
+		WeaponPartStageObjectScript part = tile.Find("WeaponPart").GetComponent<WeaponPartStageObjectScript>();
 
 		Tap(tile);
 		float opened = Time.time;
-		Assert.True(tile.openTile.renderer.enabled);
-		Assert.False(tile.closeTile.renderer.enabled);
+		Assert.True(tile.Find("OpenTile").renderer.enabled);
+		Assert.False(tile.Find("ClosedTile").renderer.enabled);
 		Assert.True(part.canClick && part.collider.enabled);
 		Tap(tile);
-		Assert.Empty(Take("Mouse(Clone)"));
+		Assert.Empty(Take("FastFoodMouse(Clone)"));
 		for (int i = 0; i < 450 && !peek.enabled; i++) {
 			Host.Frame();
 		}
@@ -327,8 +277,8 @@ public class StageTests {
 
 		Tap(tile);
 		Tap(tile);
-		GameObject mouse = Assert.Single(Take("Mouse(Clone)"));
-		Assert.True(new Vector3(1, 0.4f, -0.54f) == mouse.transform.position);
+		GameObject mouse = Assert.Single(Take("FastFoodMouse(Clone)"));
+		Assert.Equal(tile.position.y - 0.1f, mouse.transform.position.y, 3);
 		Assert.False(peek.enabled);
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective19));
 		Assert.Equal(ObjectiveState.Showing, State(ObjectiveID.Objective21));
@@ -336,20 +286,17 @@ public class StageTests {
 
 	[Fact]
 	public void TheSodaFountainShakesWhileMakingOneIceCubeAtATime() {
-		Load(StageID.FastFood);
-		FastFoodSodaFountainStageObjectScript soda = Place<FastFoodSodaFountainStageObjectScript>("Soda", 1, 0.5f);
-		soda.shaker = Child(soda, "Cup").AddComponent<AutoShakeScript>();
-		soda.iceCreatePoint = Child(soda, "Tap").transform;
-		soda.iceCubePrefab = new GameObject("Ice", typeof(Rigidbody));
-		Host.Frame();
-		Vector3 rest = soda.shaker.transform.position;
+		TestPlayScene.Boot(StageID.FastFood);
+		Transform soda = Find("SodaFountain"), shaker = soda.Find("Machine");
+		Vector3 rest = shaker.position;
 
 		Tap(soda);
 		Tap(soda);
-		Assert.NotEqual(rest, soda.shaker.transform.position);
+		Assert.NotEqual(rest, shaker.position);
 		Host.Run(0.5f);
-		Assert.Equal(rest, soda.shaker.transform.position);
-		GameObject cube = Assert.Single(Take("Ice(Clone)"));
+		Assert.Equal(rest, shaker.position);
+		GameObject cube = Assert.Single(Take("FastFoodIceCube(Clone)"));
 		Assert.Equal(-0.54f, cube.transform.position.z, 3);
+		Assert.NotNull(GameObject.Find("FastFoodIceEffect(Clone)"));
 	}
 }

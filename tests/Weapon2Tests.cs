@@ -36,13 +36,6 @@ public class Weapon2Tests : IDisposable {
 		return Tap(AT, iWeaponID.ToString());
 	}
 
-	// A stage object placed as the scene would, with a collider to be touched.
-	static T Place<T>(Vector3 iAt) where T : Component {
-		GameObject placed = new GameObject(typeof(T).Name, typeof(BoxCollider));
-		placed.transform.position = iAt;
-		return placed.AddComponent<T>();
-	}
-
 	static GameObject Wall() {
 		GameObject wall = new GameObject("Floor", typeof(BoxCollider));
 		wall.tag = GHConst.TAG_WALL;
@@ -222,12 +215,8 @@ public class Weapon2Tests : IDisposable {
 
 	[Fact]
 	public void FoodFromTheMenuFattensTheBossAfterItsFirstHalfSecond() {
-		BossScript boss = Boot();
-		Asset("FastFoodFood").GetComponent<WeaponScript>().destroyPSPrefab = Asset("FastFoodDestroyEffect");
-		FastFoodMenuInsertCoinScript menu = Place<FastFoodMenuInsertCoinScript>(AT);
-		menu.fastFoodFoodPrefabs = new[] { Asset("FastFoodFood") };
-		menu.spawnFoodTransform = menu.transform;
-		GameObject food = Tap(AT, "FastFoodFood");
+		BossScript boss = TestPlayScene.Boot(StageID.FastFood).GetBoss();
+		GameObject food = Tap(GameObject.Find("Menu").transform.position, "FastFoodFood");
 		Host.Run(0.45f);
 		Host.Collide(food, boss.head.gameObject);
 		Assert.Equal(Vector3.one, boss.body.transform.localScale);
@@ -235,21 +224,18 @@ public class Weapon2Tests : IDisposable {
 		Host.Collide(food, boss.head.gameObject);
 		Host.Frame();
 		Assert.True(food == null);
+		Assert.NotNull(GameObject.Find("FastFoodDestroyEffect(Clone)"));
 		Assert.Equal(1.1f, boss.body.transform.localScale.x, 3);
 		Assert.Equal(BossExpression.Chewing, boss.bossExpression);
+		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
 	public void AnIceCubeFromTheFountainLandsThenSpinsTheBossForObjective15() {
-		BossScript boss = Boot();
-		WeaponScript asset = Asset("FastFoodIceCube").GetComponent<WeaponScript>();
-		asset.destroyPSPrefab = Asset("FastFoodDestroyEffect");
-		asset.explosionTorque = 10;
-		asset.explosionForce = 20;
-		FastFoodSodaFountainStageObjectScript fountain = Place<FastFoodSodaFountainStageObjectScript>(AT);
-		fountain.iceCubePrefab = Asset("FastFoodIceCube");
-		fountain.iceCreatePoint = fountain.transform;
-		Tap(AT, null);
+		BossScript boss = TestPlayScene.Boot(StageID.FastFood).GetBoss();
+		// The floor would hold the boss up (contacts are the host's part).
+		Physics.gravity = Vector3.zero;
+		Tap(GameObject.Find("SodaFountain").transform.position, null);
 		Host.Run(0.5f);
 		GameObject ice = GameObject.Find("FastFoodIceCube(Clone)");
 		Host.Collide(ice, boss.body.gameObject);
@@ -267,33 +253,34 @@ public class Weapon2Tests : IDisposable {
 		Assert.Equal(ObjectiveState.Completed, GameModel.instance.GetObjectiveInfo(ObjectiveID.Objective15).objectiveState);
 		Host.Run(0.6f);
 		Assert.True(ice == null);
+		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
 	public void AMouseFromTheTileRunsToItsEndAndBackHoppingNearTheBoss() {
-		BossScript boss = Boot();
-		Asset("FastFoodMouse").GetComponent<FastFoodMouseWeaponScript>().endPosition = new Vector3(-1.2f, -0.5f, 0);
-		FastFoodMouseTileScript tile = Place<FastFoodMouseTileScript>(new Vector3(1.2f, -0.4f, 0));
-		tile.openTile = new GameObject("Open", typeof(Renderer));
-		tile.closeTile = new GameObject("Closed", typeof(Renderer));
-		tile.mousePrefab = Asset("FastFoodMouse");
-		tile.timeBetweenShowMouse = tile.randomExtraTimeBetweenShowMouse = 0;
-		Tap(tile.transform.position, null);
-		Transform mouse = Tap(tile.transform.position, "FastFoodMouse").transform;
-		float minX = 9, maxY = -9;
+		TestPlayScene.Boot(StageID.FastFood);
+		Transform tile = GameObject.Find("MouseTile").transform;
+		Renderer peek = tile.Find("PeekingMouse").renderer;
+		Tap(tile.position, null);
+		for (int i = 0; i < 450 && !peek.enabled; i++) {
+			Host.Frame();
+		}
+		Transform mouse = Tap(tile.position, "FastFoodMouse").transform;
+		float maxX = -9, maxY = -9;
 		for (int i = 0; i < 100; i++) {
 			Host.Frame();
-			minX = Mathf.Min(minX, mouse.position.x);
+			maxX = Mathf.Max(maxX, mouse.position.x);
 			maxY = Mathf.Max(maxY, mouse.position.y);
-			if (Mathf.Abs(mouse.position.x) > 1) {
-				Assert.Equal(-0.5f, mouse.position.y, 3);
+			if (mouse.position.x > 0.7f) {
+				Assert.Equal(-0.4f, mouse.position.y, 3);
 			}
 		}
-		Assert.Equal(-1.2f, minX, 3);
-		Assert.Equal(-0.1f, maxY, 3);
-		Assert.InRange(mouse.position.x, 1.1f, 1.2f);
+		Assert.Equal(1.2f, maxX, 3);
+		Assert.Equal(0, maxY, 3);
+		Assert.InRange(mouse.position.x, -0.7f, -0.5f);
 		Host.Run(7f);
 		Assert.True(mouse == null);
+		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
