@@ -7,17 +7,10 @@ public class FishMarketTests : System.IDisposable {
 	private static GameObject head;
 	private static PlayerInfo save;
 
-	// The Fish Market loaded as TestPlayScene.Boot does, on an iWidth x iHeight screen. Contacts are
+	// The Fish Market loaded on an iWidth x iHeight screen. Contacts are
 	// not detected and no floor would hold the boss, so no gravity.
 	private static void Boot(int iWidth = 960, int iHeight = 640) {
-		Host.Reset();
-		Host.SetScreen(iWidth, iHeight);
-		TestScene.StartGame();
-		BossScript.bossDeathDelegate = null;
-		BossScript.bossWokeUpDelegate = null;
-		BossHandler.spawnBossDelegate = null;
-		BossHandler.currentBoss = null;
-		Object.Instantiate(Resources.Load("PlayScene"));
+		TestPlayScene.StartPlayScene(iWidth, iHeight);
 		Physics.gravity = Vector3.zero;
 		PlayScene.instance.LoadStage(StageID.FishMarket);
 		while (PlayScene.instance.IsStageLoading()) {

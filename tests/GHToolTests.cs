@@ -13,7 +13,9 @@ public class GHToolTests {
 
 	[Fact]
 	public void PanelsShowTheirTextsAndTheirButtonsCallAndClose() {
+		using GameServer server = GameServer.Start();
 		GameModel gameModel = TestScene.BootGame();
+		gameModel.serverHandler.baseGHServerURL = server.url;
 		gameModel.playerInfo.needToPromptRate = true;
 
 		gameModel.adsHandler.PromptRateGamePanel();

@@ -106,8 +106,8 @@ public class GameModelTests {
 
 	[Fact]
 	public void ArcadeScoreIsAStageSavedVarAndCompletesItsObjective() {
-		GameModel gameModel = TestScene.BootGame();
-		ArcadeStageScript arcade = new GameObject("StageArcade").AddComponent<ArcadeStageScript>();
+		ArcadeStageScript arcade = TestPlayScene.Boot(StageID.Arcade).GetCurrentStage().GetComponent<ArcadeStageScript>();
+		GameModel gameModel = GameModel.instance;
 
 		arcade.arcadeUpdateScore(150);
 		Assert.Equal(ObjectiveState.Showing, gameModel.GetObjectiveInfo(ObjectiveID.Objective36).objectiveState);
@@ -117,18 +117,6 @@ public class GameModelTests {
 		Assert.Equal(210, gameModel.playerInfo.stage2SavedVars[(int)StageSavedVar.PlaygroundSeasawPartCollect]);
 		Assert.Equal(0, gameModel.playerInfo.stage0SavedVars[(int)StageSavedVar.PlaygroundSeasawPartCollect]);
 		Assert.Equal(ObjectiveState.Completed, gameModel.GetObjectiveInfo(ObjectiveID.Objective36).objectiveState);
-	}
-
-	[Fact]
-	public void InsertCoinChargesAndPlaysThePurchaseSound() {
-		GameModel gameModel = TestScene.BootGame();
-		InsertCoinScript insertCoin = new GameObject("InsertCoin").AddComponent<InsertCoinScript>();
-		insertCoin.coinChargedAmount = 25;
-
-		insertCoin.InsertCoinAction();
-
-		Assert.Equal(1975, gameModel.playerInfo.coins);
-		Assert.Equal(new[] { "Purchase" }, Host.PlayedSounds);
 	}
 
 	[Fact]

@@ -109,53 +109,25 @@ public class PlaySceneTests {
 		Assert.Equal(fallSpeed + (250 - 9.81f) / 30, boss.body.rigidbody.velocity.y, 2);
 		Host.Collide(boss.leftFoot.gameObject, boss.rightFoot.gameObject);
 		Assert.Empty(landings);
-		Host.Collide(boss.leftFoot.gameObject, new GameObject("Floor", typeof(BoxCollider)));
-		Host.Collide(boss.rightFoot.gameObject, GameObject.Find("Floor"));
+		GameObject floor = PlayScene.instance.GetCurrentStage().transform.Find("BottomWall").gameObject;
+		Host.Collide(boss.leftFoot.gameObject, floor);
+		Host.Collide(boss.rightFoot.gameObject, floor);
 		Assert.Equal(new[] { boss.leftFoot }, landings);
 	}
 
+	// The stage objects' taps and swipes are tested with each stage.
 	[Fact]
-	public void ATapAndASwipeReachStageObjects() {
-		PlayScene playScene = TestPlayScene.Boot();
-		FishMarketCrateScript crate = new GameObject("Crate", typeof(BoxCollider)).AddComponent<FishMarketCrateScript>();
-		crate.transform.parent = playScene.GetCurrentStage().transform;
-		crate.openState = new GameObject("Open", typeof(tk2dSprite));
-		crate.closedState = new GameObject("Closed", typeof(tk2dSprite));
-		FishMarketCoffeeManagerScript coffee = AddCoffee(new Vector3(1, -0.3f, 0));
-		InsertCoinScript insertCoin = new GameObject("Slot", typeof(BoxCollider)).AddComponent<InsertCoinScript>();
-		insertCoin.transform.position = new Vector3(0.5f, 0.5f, 0);
-		insertCoin.coinChargedAmount = 5;
-		Host.Frame();
-		float coins = GameModel.instance.playerInfo.coins;
+	public void ASwipeSlowerThanMaxSwipeTimeDoesNotReachAStageObject() {
+		TestPlayScene.Boot(StageID.FishMarket);
+		Transform coffee = GameObject.Find("CoffeeStand").transform;
+		Vector3 place = coffee.position;
 
-		TestPlayScene.Swipe(crate.transform.position, crate.transform.position);
-		Assert.Equal(1, crate.openState.GetComponent<tk2dSprite>().color.a);
-		Assert.Equal(0, crate.closedState.GetComponent<tk2dSprite>().color.a);
-
-		TestPlayScene.Swipe(coffee.transform.position, coffee.transform.position + new Vector3(0.3f, 0.3f, 0));
-		Host.Frame();
-		Assert.Equal(5 / Mathf.Sqrt(2), GameObject.Find("Cup(Clone)").rigidbody.velocity.x, 3);
-
-		TestPlayScene.Swipe(insertCoin.transform.position, insertCoin.transform.position);
-		Assert.Equal(coins - 5, GameModel.instance.playerInfo.coins);
-
-		// Not while the object cannot be clicked; a swipe slower than MAX_SWIPE_TIME does nothing.
-		crate.canClick = false;
-		TestPlayScene.Swipe(crate.transform.position, crate.transform.position);
-		Assert.Equal(1, crate.openState.GetComponent<tk2dSprite>().color.a);
-		FishMarketCoffeeManagerScript slowCoffee = AddCoffee(new Vector3(-1, 0.5f, 0));
-		Host.Frame();
-		TestPlayScene.Touch(slowCoffee.transform.position, true);
+		TestPlayScene.Touch(place, true);
 		Host.Run(1.1f);
-		TestPlayScene.Touch(slowCoffee.transform.position + Vector3.up * 0.3f, false);
-		Assert.Equal(new Vector3(-1, 0.5f, 0), slowCoffee.transform.position);
-	}
-
-	private static FishMarketCoffeeManagerScript AddCoffee(Vector3 iPosition) {
-		FishMarketCoffeeManagerScript coffee = new GameObject("Coffee", typeof(BoxCollider)).AddComponent<FishMarketCoffeeManagerScript>();
-		coffee.transform.position = iPosition;
-		coffee.coffeeCup = new GameObject("Cup", typeof(Rigidbody));
-		return coffee;
+		TestPlayScene.Touch(place + Vector3.up * 0.3f, false);
+		Assert.Equal(place, coffee.position);
+		TestPlayScene.Swipe(place, place + Vector3.up * 0.3f);
+		Assert.NotEqual(place, coffee.position);
 	}
 
 	private static int WeaponCount() {

@@ -18,12 +18,6 @@ public class StageTests : System.IDisposable {
 		return PlayScene.instance.GetCurrentStage();
 	}
 
-	// A 4:3 screen, whose ratio GameModel reads as the iPad's when the game starts.
-	static void IPadScreen() {
-		Host.SetScreen(1024, 768);
-		GameModel.screenRatio = ScreenRatio.iPad;
-	}
-
 	static Transform Find(string iName) {
 		return GameObject.Find(iName).transform;
 	}
@@ -48,10 +42,9 @@ public class StageTests : System.IDisposable {
 
 	[Fact]
 	public void TheArcadeShowsTheSavedScoreAndSpawnsOneBasketballAtATime() {
-		TestPlayScene.Boot(StageID.Arcade);
+		TestPlayScene.Boot(StageID.Arcade, 1024, 768);
 		Assert.Equal("000000", Find("Scoreboard").GetComponent<tk2dTextMesh>().text);
 		GameModel.instance.SetStageSavedVar(StageID.Arcade, StageSavedVar.PlaygroundSeasawPartCollect, 42);
-		IPadScreen();
 		GameObject stage = Reload(StageID.Arcade);
 		Assert.Equal("000042", Find("Scoreboard").GetComponent<tk2dTextMesh>().text);
 		// On iPad the stage sits lower and its camera follow reaches higher.
@@ -220,11 +213,16 @@ public class StageTests : System.IDisposable {
 		tk2dSprite sprite = glass.GetComponent<tk2dSprite>();
 		PlayerInfo save = GameModel.instance.playerInfo;
 
-		// Each explosion in reach starts the detonater, as ArrowWeaponScript.DetonateObject does.
+		// Each stake bursting on the back wall by the case sets it off.
+		PlayScene.instance.SelectWeapon(WeaponID.VampireStake);
+		GameObject wall = PlayScene.instance.GetCurrentStage().transform.Find("BackWall").gameObject;
+		Vector3 above = glass.position + Vector3.up * 0.35f;
 		for (int i = 1; i <= 15; i++) {
 			Tap(part);
 			Assert.Equal(0, save.totalWeaponPartCollected);
-			glass.GetComponent<DetonatableObjectScript>().StartCoroutine("DetonateWithDelayIEnum");
+			TestPlayScene.Swipe(above, above);
+			Host.Collide(GameObject.Find("VampireStake(Clone)"), wall);
+			GameObject.Find("VampireStake(Clone)").name = "Spent";
 			Host.Frame();
 			Assert.Equal(sprite.GetSpriteIdByName("StageFastFoodGlass" + i / 5), sprite.spriteId);
 		}
@@ -236,15 +234,14 @@ public class StageTests : System.IDisposable {
 
 	[Fact]
 	public void TheMenuCoinSlotSpawnsThreeFoodsAndTheStageSitsLowerOnIPad() {
-		TestPlayScene.Boot(StageID.FastFood);
-		IPadScreen();
-		GameObject stage = Reload(StageID.FastFood);
+		GameObject stage = TestPlayScene.Boot(StageID.FastFood, 1024, 768).GetCurrentStage();
 		Assert.Equal(new Vector3(0, -0.333f, 0), stage.transform.localPosition);
 		Transform menu = Find("Menu");
 		GameModel.instance.playerInfo.coins = 15;
 
 		Tap(menu);
 		Assert.Equal(5, GameModel.instance.playerInfo.coins);
+		Assert.Contains("Purchase", Host.PlayedSounds);
 		List<GameObject> foods = Take("FastFoodFood(Clone)");
 		Assert.Equal(3, foods.Count);
 		for (int i = 0; i < 3; i++) {

@@ -4,8 +4,8 @@ using UnityEngine;
 public static class TestPlayScene {
 	// The game booted and the play scene prefab instantiated; static delegates start empty, as in a
 	// fresh run of the game.
-	public static PlayScene StartPlayScene() {
-		TestScene.BootGame();
+	public static PlayScene StartPlayScene(int iWidth = 960, int iHeight = 640) {
+		TestScene.BootGame(iWidth, iHeight);
 		BossScript.bossDeathDelegate = null;
 		BossScript.bossWokeUpDelegate = null;
 		BossHandler.spawnBossDelegate = null;
@@ -15,8 +15,8 @@ public static class TestPlayScene {
 	}
 
 	// The play scene with the stage loaded and its boss spawned.
-	public static PlayScene Boot(StageID iStageID = StageID.HighSchool) {
-		PlayScene playScene = StartPlayScene();
+	public static PlayScene Boot(StageID iStageID = StageID.HighSchool, int iWidth = 960, int iHeight = 640) {
+		PlayScene playScene = StartPlayScene(iWidth, iHeight);
 		playScene.LoadStage(iStageID);
 		while (playScene.IsStageLoading()) {
 			Host.Frame();

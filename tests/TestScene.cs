@@ -2,9 +2,10 @@ using UnityEngine;
 
 // The Unity scene's part for the tests.
 public static class TestScene {
-	// Host.Reset, then the game model as the scene holds it, and a frame.
-	public static GameModel BootGame() {
+	// Host.Reset on an iWidth x iHeight screen, then the game model as the scene holds it, and a frame.
+	public static GameModel BootGame(int iWidth = 960, int iHeight = 640) {
 		Host.Reset();
+		Host.SetScreen(iWidth, iHeight);
 		return StartGame();
 	}
 

@@ -9,11 +9,6 @@ public class Weapon2Tests : IDisposable {
 		GameModel.isRatedR = false;
 	}
 
-	// The loaded prefab asset, for the values the inspector would set.
-	static GameObject Asset(string iName) {
-		return Resources.Load("Weapons/" + iName) as GameObject;
-	}
-
 	// The play scene with its boss; the floor holds the boss up (contacts are the host's part).
 	static BossScript Boot() {
 		BossScript boss = TestPlayScene.Boot().GetBoss();
@@ -40,9 +35,7 @@ public class Weapon2Tests : IDisposable {
 	}
 
 	static GameObject Wall() {
-		GameObject wall = new GameObject("Floor", typeof(BoxCollider));
-		wall.tag = GHConst.TAG_WALL;
-		return wall;
+		return PlayScene.instance.GetCurrentStage().transform.Find("BottomWall").gameObject;
 	}
 
 	[Fact]

@@ -36,12 +36,8 @@ public class WeaponTests : IDisposable {
 		return Take(iWeaponID + "(Clone)");
 	}
 
-	// No shipped prefab holds a tagged wall (the stages' outer walls are untagged triggers), so a
-	// plain one stands in for the level's walls.
 	static GameObject Wall() {
-		GameObject wall = new GameObject("Wall", typeof(BoxCollider));
-		wall.tag = GHConst.TAG_WALL;
-		return wall;
+		return PlayScene.instance.GetCurrentStage().transform.Find("BackWall").gameObject;
 	}
 
 	[Fact]
