@@ -5,8 +5,10 @@ using Xunit;
 public class Weapon2Tests : IDisposable {
 	static readonly Vector3 AT = new Vector3(0.8f, 0, 0);
 
+	// Every weapon job runs without an error.
 	public void Dispose() {
 		GameModel.isRatedR = false;
+		Assert.DoesNotContain(Host.Logs, iLog => iLog.StartsWith("Error"));
 	}
 
 	// The play scene with its boss; the floor holds the boss up (contacts are the host's part).
@@ -28,10 +30,6 @@ public class Weapon2Tests : IDisposable {
 	static GameObject Launch(WeaponID iWeaponID) {
 		PlayScene.instance.SelectWeapon(iWeaponID);
 		return Tap(AT, iWeaponID.ToString());
-	}
-
-	static void NoError() {
-		Assert.DoesNotContain(Host.Logs, iLog => iLog.StartsWith("Error"));
 	}
 
 	static GameObject Wall() {
@@ -71,7 +69,6 @@ public class Weapon2Tests : IDisposable {
 		Assert.Empty(hammer.GetComponentsInChildren<BoxCollider>());
 		Host.Run(2f);
 		Assert.True(hammer == null);
-		NoError();
 	}
 
 	[Fact]
@@ -102,7 +99,6 @@ public class Weapon2Tests : IDisposable {
 		Host.Collide(head, body);
 		Assert.Equal(180, boss.hitPoints);
 		Assert.True(hammer.rigidbody.isKinematic);
-		NoError();
 	}
 
 	[Fact]
@@ -133,7 +129,6 @@ public class Weapon2Tests : IDisposable {
 		Host.Collide(blade, boss.body.gameObject, Vector3.left * 20, at);
 		Assert.True(boss.IsBossDead());
 		Assert.Null(boss.head.GetComponent<Joint>());
-		NoError();
 	}
 
 	[Fact]
@@ -182,7 +177,6 @@ public class Weapon2Tests : IDisposable {
 		Host.Run(2f);
 		Assert.Equal(hitPoints, boss.hitPoints);
 		Assert.True(spider.rigidbody.velocity.x > 0);
-		NoError();
 	}
 
 	[Fact]
@@ -214,7 +208,6 @@ public class Weapon2Tests : IDisposable {
 		boss.hitPoints = 10;
 		Host.Collide(tubeMan.rightArm, boss.head.gameObject);
 		Assert.Equal(WeaponID.TubeMan, killer);
-		NoError();
 	}
 
 	[Fact]
@@ -299,6 +292,5 @@ public class Weapon2Tests : IDisposable {
 		Host.Frame(0.01f);
 		Assert.Equal(first, line.GetPosition(0));
 		Assert.NotEqual(first, rope.ropeSections[0].transform.position);
-		NoError();
 	}
 }
