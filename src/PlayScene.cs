@@ -100,20 +100,13 @@ public class PlayScene : MonoBehaviour {
 		BossHandler.SpawnBoss(GameModel.instance.playerInfo.lastSelectedBoss, currentStageScript.defaultSpawnPos);
 	}
 
-	// The loading screen sits in front of the main camera; its references are set as the
-	// inspector would, from its children of the same names.
+	// The loading screen sits in front of the main camera.
 	private LoadingScreenScript CreateLoadingScreen() {
 		GameObject loadingGO = Instantiate(Resources.Load("HUD/LoadingScreen")) as GameObject;
 		Transform loadingT = loadingGO.transform;
 		loadingT.parent = mainCamera.transform;
 		loadingT.localPosition = Vector3.forward;
-		LoadingScreenScript loadingScreen = loadingGO.GetComponent<LoadingScreenScript>();
-		loadingScreen.LoadingLabel = loadingT.Find("LoadingLabel").GetComponent<SpriteText>();
-		loadingScreen.loadingText = loadingT.Find("loadingText").gameObject;
-		loadingScreen.bossImage = loadingT.Find("bossImage").gameObject;
-		loadingScreen.backgroundSprite = loadingT.Find("backgroundSprite").gameObject;
-		loadingScreen.swirly = loadingT.Find("swirly").gameObject;
-		return loadingScreen;
+		return loadingGO.GetComponent<LoadingScreenScript>();
 	}
 
 	public bool IsStageLoading() {
@@ -192,8 +185,8 @@ public class PlayScene : MonoBehaviour {
 	// Weapon
 
 	/// <summary>
-	/// The player's weapon choice: a manager from Weapons/&lt;WeaponID&gt;Manager launching
-	/// Weapons/&lt;WeaponID&gt;; the previous manager is deselected.
+	/// The player's weapon choice: a manager from Weapons/&lt;WeaponID&gt;Manager, launching its
+	/// weaponPrefab; the previous manager is deselected.
 	/// </summary>
 	public void SelectWeapon(WeaponID iWeaponID) {
 		if (currentWeaponManager != null && iWeaponID == currentWeaponID) {
@@ -202,11 +195,8 @@ public class PlayScene : MonoBehaviour {
 		}
 		WeaponManager previousWeaponManager = currentWeaponManager;
 		currentWeaponID = iWeaponID;
-		GameObject weaponPrefab = Resources.Load("Weapons/" + iWeaponID) as GameObject;
-		weaponPrefab.GetComponent<WeaponScript>().weaponID = iWeaponID;
 		GameObject managerGO = Instantiate(Resources.Load("Weapons/" + iWeaponID + "Manager")) as GameObject;
 		currentWeaponManager = managerGO.GetComponent<WeaponManager>();
-		currentWeaponManager.weaponPrefab = weaponPrefab;
 		currentWeaponManager.InitWeaponManager(iWeaponID);
 		if (previousWeaponManager != null) {
 			previousWeaponManager.DeselectWeaponManager();

@@ -179,10 +179,11 @@ public class PlaySceneTests {
 		Assert.Equal(new[] { "Begin", "Moved", "End" }, listener.received);
 		Assert.Equal(0, WeaponCount());
 
-		GameObject.Find("ThrowingKnifeManager(Clone)").GetComponent<WeaponManager>().disablePlaySceneDragging = true;
+		// The water gun shoots where the boss is touched.
+		playScene.SelectWeapon(WeaponID.WaterGun);
 		TestPlayScene.Swipe(head.transform.position, head.transform.position);
-		Assert.False(head.isBeingDragged);
-		Assert.Equal(1, WeaponCount());
+		Assert.Equal(3, listener.received.Count);
+		Assert.NotNull(GameObject.Find("WaterGun(Clone)"));
 	}
 
 	[Fact]
