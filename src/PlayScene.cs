@@ -11,8 +11,9 @@ public class PlayScene : MonoBehaviour {
 	private const float TOUCH_RADIUS = 0.1f;
 	private const float TAP_DISTANCE = 0.1f;
 	// The scripts' view is 2 units high: FishMarketCrateScript puts the crate at x = 0.15 - aspect,
-	// by the left edge.
+	// by the left edge. On iPad it is 1.333 times as high, as wide as the 16:9 view.
 	private const float MAIN_CAMERA_SIZE = 1f;
+	private const float IPAD_MAIN_CAMERA_SCALE = 1.333f;
 	private const float MAIN_CAMERA_Z = -10f;
 	private const float DROPPED_COIN_TIME = 2f;
 
@@ -53,7 +54,7 @@ public class PlayScene : MonoBehaviour {
 		whiteLightController = transform.Find("WhiteLight").GetComponent<WhiteLightScript>();
 		mainCamera.tag = "MainCamera";
 		mainCamera.orthographic = true;
-		mainCamera.orthographicSize = MAIN_CAMERA_SIZE;
+		mainCamera.orthographicSize = GameModel.screenRatio == ScreenRatio.iPad ? MAIN_CAMERA_SIZE * IPAD_MAIN_CAMERA_SCALE : MAIN_CAMERA_SIZE;
 		mainCamera.transform.position = new Vector3(0, 0, MAIN_CAMERA_Z);
 	}
 

@@ -52,6 +52,10 @@ public class FishMarketTests : System.IDisposable {
 		// On a 4:3 screen, Start moves the stage and its backgrounds.
 		Boot(1024, 768);
 		Assert.Equal(4.5f, GameObject.Find("bg3").transform.localScale.y);
+		// Its crate, placed for iPad, lies in the main camera's view.
+		Vector3 crate = PlayScene.instance.mainCamera.WorldToScreenPoint(GameObject.Find("Crate").transform.position);
+		Assert.InRange(crate.x, 0, Screen.width);
+		Assert.InRange(crate.y, 0, Screen.height);
 		Assert.DoesNotContain(Host.Logs, iLog => iLog.StartsWith("Error"));
 
 		Boot();
