@@ -102,9 +102,10 @@ public class ArcadeMoleStageObjectScript : StageObjectScript
     public virtual void setHit()
     {
     	GHTool.StopAnimation(mole);
-    	// canMove stays true and the mole is snapped down, so the next Update sees it at min_Y and
-    	// runs the hidden branch if direction is -1.
+    	// canMove stays true, the mole is snapped down and set to go down, so the next Update sees
+    	// it at min_Y and runs the hidden branch, also after a hit on the rise.
     	canMove = true;
+    	direction = -1;
     	mole.transform.localPosition = new Vector3(0, min_Y, 0);
     }
     

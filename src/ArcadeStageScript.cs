@@ -38,7 +38,7 @@ public class ArcadeStageScript : StageScript
        		if (cameraScript != null)
         	{
         		cameraScript.minY *= 1.333f;
-        		cameraScript.maxY = 1.333f;
+        		cameraScript.maxY *= 1.333f;
         	}
         }
         // Called with 0 to show the saved score on the board at load.

@@ -51,10 +51,9 @@ public class FishMarketOctopusScript : MonoBehaviour
 			{
 				octopus = Instantiate(octopusHead, boss.head.hairGO.transform.position, boss.head.hairGO.transform.rotation) as GameObject;
 				usedLanedMine = true;
+				octopus.transform.parent = boss.head.transform;
+				octopus.transform.localPosition += new Vector3(0.0f, 0.2f, -0.1f);
 			}
-			// If octopusHead is null, octopus keeps whatever an earlier hit assigned.
-			octopus.transform.parent = boss.head.transform;
-			octopus.transform.localPosition += new Vector3(0.0f, 0.2f, -0.1f);
 		    boss.head.hairGO.GetComponent<tk2dSprite>().color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
 			
 			if(hitSound != null)

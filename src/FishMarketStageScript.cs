@@ -91,6 +91,12 @@ public class FishMarketStageScript : StageScript
 	{
 		bossIsDead = false;
 	}
+	
+	protected virtual void OnDestroy()
+	{
+		BossScript.bossDeathDelegate -= bossDeathHandler;
+		BossScript.bossWokeUpDelegate -= bossWokeUpHandler;
+	}
 
 	protected void HoppingLandedHandler(BodyPart iBodyPart)
 	{
@@ -145,8 +151,8 @@ public class FishMarketStageScript : StageScript
 			bossLeftHandT = PlayScene.instance.GetBossLeftHandTransform();
 			bossRightHandT = PlayScene.instance.GetBossRightHandTransform();
 						
-			// Hopping stops only when the boss is both dead and playing an action.
-			if(boss != null && boss.isPlayingAction && bossIsDead)
+			// Hopping stops once the boss is dead.
+			if(bossIsDead)
 			{
 				hopping = false;
 				break;
@@ -308,7 +314,9 @@ public class FishMarketStageScript : StageScript
 	{
 		addFlames = true;
 		
-		StartCoroutine(RemoveFlames());
+		// A later call restarts the three seconds, so an earlier timer can't end its window.
+		StopCoroutine("RemoveFlames");
+		StartCoroutine("RemoveFlames");
 	}
 	
 	protected IEnumerator HitBackToBack()

@@ -63,6 +63,12 @@ public class FishMarketThrowingScript : StageObjectScript
 		bossIsDead = false;
 	}
 	
+	protected virtual void OnDestroy()
+	{
+		BossScript.bossDeathDelegate -= bossDeathHandler;
+		BossScript.bossWokeUpDelegate -= bossWokeUpHandler;
+	}
+	
 	protected override void Update()
 	{
 		base.Update();

@@ -33,6 +33,11 @@ public class FishMarketUrchinScript : MonoBehaviour
 			// Shrinks back by extraScale over timeToThrowBack, so it reaches its normal size as it
 			// reaches the head.
 			transform.localScale -= new Vector3(extraScale/timeToThrowBack*deltaTime, extraScale/timeToThrowBack*deltaTime, 0.0f);
+			// One that missed the head shrinks on and is gone once it has no size left.
+			if(transform.localScale.x <= 0.0f)
+			{
+				Destroy(gameObject);
+			}
 		}
 	}
 	

@@ -22,7 +22,7 @@ public class TestRopeWeaponScript : MonoBehaviour {
 	void Update () {
 		// Refreshes at most once per updateRate seconds, e.g. 0.02 gives about 50 updates a
 		// second.
-		if(Time.fixedTime - timestamp > updateRate) {
+		if(Time.time - timestamp > updateRate) {
 			timestamp = Time.time;
 			for(int i = 0; i < ropeSections.Length; i++) {
 				theRenderer.SetPosition(i, ropeSections[i].gameObject.transform.position);

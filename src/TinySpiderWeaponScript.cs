@@ -57,6 +57,11 @@ public class TinySpiderWeaponScript : WeaponScript {
 	protected override void Update () {
 		if(boss == null) {
 			boss = PlayScene.instance.GetBoss();
+			// The part-picking routine found no boss at Start; it starts now and sets bossPart
+			// before it first yields.
+			if(boss != null) {
+				StartCoroutine(ChangeBossPart());
+			}
 		}
 		
 		if(boss == null) {

@@ -149,7 +149,8 @@ public class VampireStakeWeaponScript : ArrowWeaponScript {
 				DoExplosion( bossHitGO, 0, explosionTorque, explosionRadius, explosionUpwardMult, theTransform.position );
 			}
 
-			if ( willSpurtChunk && BrainChunks != null ) {
+			// A stake stuck somewhere has lost its rigidbody and spurts nothing.
+			if ( willSpurtChunk && BrainChunks != null && rigidbody != null ) {
 				StartCoroutine( spurtBrain( rigidbody.position, rigidbody.velocity, 0.15f ) );
 			}
 		}

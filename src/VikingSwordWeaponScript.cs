@@ -234,6 +234,10 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 		}
 	}
 	
+	private void OnDestroy () {
+		BossScript.bossDeathDelegate -= bossDeathHandler;
+	}
+	
 	private IEnumerator RemoveJointSoon(FixedJoint iJoint)
 	{
 		yield return new WaitForSeconds( 5 );

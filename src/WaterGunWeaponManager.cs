@@ -42,14 +42,14 @@ public class WaterGunWeaponManager : GunWeaponManager
 		if ( pumpDelayTime > 0.0f ) {	// Delay to Start Recursion Function
 			
 			if ( !pumping && !pumped ) {
-				GHTool.MoveTo( waterGunPump, waterGunPump.transform.localPosition + new Vector3( 0, 1*pumpDist, 0 ), pumpDelayTime/((float)times*2) );
+				GHTool.MoveTo( waterGunPump, waterGunPump.transform.localPosition + new Vector3( 0, 1*pumpDist, 0 ), pumpDelayTime );
 				pumping = true;	
 				pumped = true;
 				if(waterReload1)
 					GHTool.PlaySound(waterReload1,theTransform.position);
 			}
 			else if( !pumping ){	// Auto Pump
-				GHTool.MoveTo( waterGunPump,waterGunPump.transform.localPosition - new Vector3( 0, 1*pumpDist, 0 ), pumpDelayTime/((float)times*2) );
+				GHTool.MoveTo( waterGunPump,waterGunPump.transform.localPosition - new Vector3( 0, 1*pumpDist, 0 ), pumpDelayTime );
 				pumping = true;	
 				pumped = false;
 				times_cur++;
@@ -135,6 +135,14 @@ public class WaterGunWeaponManager : GunWeaponManager
 				
 			}
 			
+			ratio = 1.0f;
+			// Below 30% ammo the flow weakens in proportion: with 100 rounds, 15 left
+			// gives a ratio of 15/30, which is 0.5.
+			if(ammoRemain < (ammoCount[GetWeaponLevel()]*threshold) )
+			{
+				ratio = ammoRemain/(ammoCount[GetWeaponLevel()]*threshold);
+			}
+			
 			Vector3 launchVector = iBeganPos - iEndedPos;
 			launchVector.z = 0;
 				
@@ -169,14 +177,6 @@ public class WaterGunWeaponManager : GunWeaponManager
 				}
 				if ( effectTransform != null ) {
 					effectTransform.particleSystem.transform.Rotate(90,90,0);
-					ratio = 1.0f;
-					// Below 30% ammo the flow weakens in proportion: with 100 rounds, 15 left
-					// gives a ratio of 15/30, which is 0.5.
-					if(ammoRemain < (ammoCount[GetWeaponLevel()]*threshold) )
-					{
-						ratio = ammoRemain/(ammoCount[GetWeaponLevel()]*threshold);
-					}
-					
 					effectTransform.particleSystem.startSpeed = waterSpeed*ratio;
 					effectTransform.particleSystem.emissionRate = effectTransform.particleSystem.emissionRate*(ratio+MIN_SWIPE_SPEED);
 					

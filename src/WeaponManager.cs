@@ -30,6 +30,7 @@ public class WeaponManager : MonoBehaviour {
 	public int[] maximumCount = new int[] {-1, -1}; 
 	// Weapon level
 	private WeaponLevel weaponLevel;
+	private WeaponInfo weaponInfo;
 	public bool disablePlaySceneDragging = false;
 	public bool maxCountPreventsCreation = false;
 	
@@ -116,10 +117,10 @@ public class WeaponManager : MonoBehaviour {
 		}
 		
 		if (info != null) {
+			weaponInfo = info;
 			info.updatedWeaponLevelDelegate += UpdatedWeaponLevelHandler;
+			weaponLevel = info.weaponLevel;
 		}
-		// When info is null this line is only reached for the None ids, and it dereferences info.
-		weaponLevel = info.weaponLevel;
 		if (weaponLevel == WeaponLevel.Locked) {
 			weaponLevel = WeaponLevel.Unlocked;
 		}
@@ -365,8 +366,11 @@ public class WeaponManager : MonoBehaviour {
 	
 	//cleanup
 	protected virtual void OnDestroy(){
-		// The delegate is static, so without this the destroyed manager would still receive boss
-		// deaths.
+		// The delegates outlive the manager, so without this the destroyed manager would still
+		// receive boss deaths and level changes.
 		BossScript.bossDeathDelegate -= bossDeathHandler;
+		if (weaponInfo != null) {
+			weaponInfo.updatedWeaponLevelDelegate -= UpdatedWeaponLevelHandler;
+		}
 	}
 }

@@ -73,6 +73,8 @@ public class WhiteLightScript : MonoBehaviour {
 		startingAlpha = alpha;
 		alpha = ialpha;
 		doAlpha (alpha);
+		// Cancels a running or delayed fade, which would overwrite this alpha.
+		startAnimTime = -1f;
 		// The FPS camera is switched on whenever the overlay becomes visible.
 		if (alpha > 0f && fpsCamera.enabled==false) {
 			fpsCamera.enabled = true;

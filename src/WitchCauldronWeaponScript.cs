@@ -56,7 +56,7 @@ public class WitchCauldronWeaponScript : WeaponScript {
 
 		bool hasCollidedTip = false;
 		foreach(ContactPoint contact in iCollision.contacts) {
-			// Only contacts on this weapon's collider named "Tip" can trap the boss.
+			// Only contacts of this weapon's collider named "Tip" with a boss part can trap the boss.
 			if(contact.thisCollider.name == "Tip") {
 				hasCollidedTip = true;
 			}
@@ -67,7 +67,7 @@ public class WitchCauldronWeaponScript : WeaponScript {
 				if(iCollision.gameObject.name == "head"){
 					AttachBossToCauldron();
 					GHTool.PlaySound(collideBossSounds, transform.position);
-				}else{
+				}else if(iCollision.gameObject.tag == GHConst.TAG_BODY_PART){
 					AttachToCauldronTorso();
 				}
 				
@@ -142,6 +142,10 @@ public class WitchCauldronWeaponScript : WeaponScript {
 	private void SpawnBossHandler(BossID iBossID) {
 		// Tracks the new boss so later restores act on the current one.
 		bossScript = PlayScene.instance.GetCurrentBoss();
+	}
+	
+	private void OnDestroy() {
+		BossHandler.spawnBossDelegate -= SpawnBossHandler;
 	}
 	
 	protected void SetBossToNormal(){

@@ -81,6 +81,9 @@ public class FishMarketTests : System.IDisposable {
 		Assert.InRange(save.coins, coins - 10, coins - 5);
 		Host.Run(4);
 		Assert.True(fish == null);
+		// Gone, it no longer hears of the boss's death and waking.
+		Assert.DoesNotContain(BossScript.bossDeathDelegate.GetInvocationList(), iHandler => iHandler.Target is FishMarketThrowingScript);
+		Assert.DoesNotContain(BossScript.bossWokeUpDelegate.GetInvocationList(), iHandler => iHandler.Target is FishMarketThrowingScript);
 
 		// The crack fades after its destroyTime.
 		Assert.Equal(1, crack.GetComponent<tk2dSprite>().color.a);
@@ -109,14 +112,17 @@ public class FishMarketTests : System.IDisposable {
 		Assert.True(((Vector2)(urchin.transform.position - head.transform.position)).magnitude < 0.3f);
 		Host.Collide(urchin, head);
 		Assert.Equal(head.transform, urchin.transform.parent);
+		urchin.name = "Stuck";
 
 		// The left one waits for the right hand's wave to end.
 		Host.Run(1.2f);
 		Tap(left.transform.position);
 		Assert.Equal(ObjectiveState.Completed, State(ObjectiveID.Objective18));
 		Assert.Equal(coins, save.coins);
+		// This one misses the head and is gone.
+		GameObject missed = GameObject.Find("Urchin(Clone)");
 		Host.Run(6.5f);
-		Assert.True(urchin != null);
+		Assert.True(urchin != null && missed == null);
 		Host.Run(0.3f);
 		Assert.True(urchin == null);
 	}

@@ -95,6 +95,16 @@ public class StageTests : System.IDisposable {
 			Host.Frame();
 		}
 		Assert.True(Time.time - risen < firstUpTime - 0.5f);
+
+		// A hit on the rise sends it down; it comes up again.
+		while (!hole.enabled) {
+			Host.Frame();
+		}
+		mole.GetComponent<ArcadeMoleStageObjectScript>().setHit();
+		Host.Frame();
+		Assert.False(hole.enabled);
+		Host.Run(2.1f);
+		Assert.True(hole.enabled);
 	}
 
 	[Fact]

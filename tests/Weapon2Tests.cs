@@ -129,6 +129,10 @@ public class Weapon2Tests : IDisposable {
 		Host.Collide(blade, boss.body.gameObject, Vector3.left * 20, at);
 		Assert.True(boss.IsBossDead());
 		Assert.Null(boss.head.GetComponent<Joint>());
+		// Once gone, it no longer hears of boss deaths.
+		UnityEngine.Object.Destroy(sword);
+		Host.Frame();
+		Assert.DoesNotContain(BossScript.bossDeathDelegate.GetInvocationList(), iHandler => iHandler.Target is VikingSwordWeaponScript);
 	}
 
 	[Fact]

@@ -189,13 +189,13 @@ public class WeaponTests : IDisposable {
 		while (Take("WaterGun(Clone)") != null) {
 		}
 
-		// The reload: 1 s, then the pump goes up and down three times in 3 s.
-		Host.Run(1.3f);
+		// The reload: 1 s, then the pump goes up and down three times, each stroke over half a second.
+		Host.Run(1.45f);
 		Assert.Equal(0.1f, pump.localPosition.y, 3);
 		TestPlayScene.Touch(target, true);
 		TestPlayScene.Touch(target, false);
 		Assert.Null(GameObject.Find("WaterGun(Clone)"));
-		Host.Run(0.5f);
+		Host.Run(0.45f);
 		Assert.Equal(0, pump.localPosition.y, 3);
 		Host.Run(2.2f);
 
@@ -224,6 +224,10 @@ public class WeaponTests : IDisposable {
 		GameObject cauldron = Throw(WeaponID.WitchCauldron, FROM, FROM);
 		GameObject tip = cauldron.transform.Find("Tip").gameObject;
 
+		// Its tip on the floor traps nothing.
+		Host.Collide(tip, PlayScene.instance.GetCurrentStage().transform.Find("BottomWall").gameObject);
+		Assert.Null(cauldron.GetComponent<FixedJoint>());
+		Assert.Equal(Vector3.one, boss.leftFoot.transform.localScale);
 		Host.Collide(tip, boss.head.gameObject);
 		Assert.Equal(0.7f, boss.head.transform.localScale.x, 3);
 		Assert.True(boss.head.collider.isTrigger);

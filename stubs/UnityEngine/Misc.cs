@@ -15,7 +15,6 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float time { get { return (float)Host.now; } }
-		public static float fixedTime { get { return time; } }
 		public static float deltaTime { get; internal set; } = 1f / 30f;
 		public static float timeScale { get; set; } = 1;
 		public static int frameCount { get; internal set; }
