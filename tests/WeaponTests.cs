@@ -224,8 +224,8 @@ public class WeaponTests : IDisposable {
 		GameObject cauldron = Throw(WeaponID.WitchCauldron, FROM, FROM);
 		GameObject tip = cauldron.transform.Find("Tip").gameObject;
 
-		// Its tip on the floor traps nothing.
-		Host.Collide(tip, PlayScene.instance.GetCurrentStage().transform.Find("BottomWall").gameObject);
+		// Its tip on a wall traps nothing.
+		Host.Collide(tip, Wall());
 		Assert.Null(cauldron.GetComponent<FixedJoint>());
 		Assert.Equal(Vector3.one, boss.leftFoot.transform.localScale);
 		Host.Collide(tip, boss.head.gameObject);
