@@ -129,27 +129,27 @@ public class AdsHandler : MonoBehaviour
             StartCoroutine("CanShowHackerAdsSoon");
 
             ServerVars serverVars = GameModel.instance.serverVars;
-            float tempNumber = UnityEngine.Random.value;
+            float roll = UnityEngine.Random.value;
 
-            if (tempNumber <
+            if (roll <
                 serverVars.bossDeathAdsChartboostPercentage)
             {
                 ShowChartboostAds(ChartboostPlacement.FreeCoin);
             }
-            else if (tempNumber <
+            else if (roll <
                      serverVars.bossDeathAdsChartboostPercentage +
                      serverVars.bossDeathAdsPlayHavenPercentage)
             {
                 AppLovin.ShowInterstitial();
             }
-            else if (tempNumber <
+            else if (roll <
                      serverVars.bossDeathAdsChartboostPercentage +
                      serverVars.bossDeathAdsPlayHavenPercentage +
                      serverVars.bossDeathAdsFlurryPercentage)
             {
                 ShowFlurryVideoAds();
             }
-            else if (tempNumber <
+            else if (roll <
                      serverVars.bossDeathAdsChartboostPercentage +
                      serverVars.bossDeathAdsPlayHavenPercentage +
                      serverVars.bossDeathAdsFlurryPercentage +
@@ -663,9 +663,9 @@ public class AdsHandler : MonoBehaviour
 
     public void TapPointsSpent(string message)
     {
-        int earned = 0;
-        Int32.TryParse(message, out earned);
-        MonoBehaviour.print("GH: HandleSpendTapPointsSucceeded: " + earned);
+        int spent = 0;
+        Int32.TryParse(message, out spent);
+        MonoBehaviour.print("GH: HandleSpendTapPointsSucceeded: " + spent);
         MonoBehaviour.print("GH: Showing tapjoy diamond reward panel:" + tapjoyRewardAmount);
         ShowDiamondRewardPanel(tapjoyRewardAmount, IncomeType.Ads);
     }
@@ -804,7 +804,7 @@ public class AdsHandler : MonoBehaviour
         return result;
     }
 
-    void ChartBoostDidFinishInterstitialEvent(string param, string param2)
+    void ChartBoostDidFinishInterstitialEvent(string param, string location)
     {
         if (param == "click")
         {
@@ -1072,7 +1072,7 @@ public class AdsHandler : MonoBehaviour
     {
         PlayerInfo playerInfo = GameModel.instance.playerInfo;
 
-        int checkoutGamesFreeCoinRewardsLeft = playerInfo.freeCoinTaskLeft[3]; //check out games!
+        int checkoutGamesFreeCoinRewardsLeft = playerInfo.freeCoinTaskLeft[(int)FreeCoinsTaskType.checkOutGames];
 
         MonoBehaviour.print("checkOutGamesFreeCoinRewardsLeft:" + checkoutGamesFreeCoinRewardsLeft);
 
@@ -1137,15 +1137,14 @@ public class AdsHandler : MonoBehaviour
 
     #endregion
     #region Promotion Package
-    public void RewardPromotionPackage(int iCoins, int iDiamonds, int iHearts, DateTime iTime)
+    public void RewardPromotionPackage(int iCoins, int iDiamonds, int iHearts, DateTime iExpireTime)
     {
-        DateTime expireTime = iTime;
         int daysLeft;
 
        
         DateTime currentTime = GameModel.instance.GetCurrentDateTime();
         
-        TimeSpan remainingTime = expireTime - currentTime.ToLocalTime();
+        TimeSpan remainingTime = iExpireTime - currentTime.ToLocalTime();
 
         daysLeft = Mathf.FloorToInt((float)remainingTime.TotalDays);
 
@@ -1162,7 +1161,7 @@ public class AdsHandler : MonoBehaviour
         string rewardString = string.Empty;
         if (iCoins > 0)
         {
-            rewardString += string.Empty + iCoins + " " + Localization.GetCoinString(iCoins);
+            rewardString += iCoins + " " + Localization.GetCoinString(iCoins);
         }
         if (iDiamonds > 0)
         {
@@ -1292,7 +1291,7 @@ public class AdsHandler : MonoBehaviour
     {
         PlayerInfo playerInfo = GameModel.instance.playerInfo;
         ServerVars serverVars = GameModel.instance.serverVars;
-        playerInfo.freeCoinTaskLeft[3] = serverVars.dailyCheckOutGameFreeCoinCount;
+        playerInfo.freeCoinTaskLeft[(int)FreeCoinsTaskType.checkOutGames] = serverVars.dailyCheckOutGameFreeCoinCount;
         playerInfo.freeDiamondsTaskLeft = serverVars.dailyCheckOutGameFreeDiamondCount;
         playerInfo.inGameFreeRewardShowCount = 0;
     }
@@ -1348,9 +1347,9 @@ public class AdsHandler : MonoBehaviour
         else
         {
 
-            float tempNumber = UnityEngine.Random.value;
-            MonoBehaviour.print("many session kills: " + tempNumber + "  serverVars.bossDeathShowGHMessagePercentage:" + serverVars.bossDeathShowGHMessagePercentage);
-            if (tempNumber < serverVars.bossDeathShowGHMessagePercentage)
+            float roll = UnityEngine.Random.value;
+            MonoBehaviour.print("many session kills: " + roll + "  serverVars.bossDeathShowGHMessagePercentage:" + serverVars.bossDeathShowGHMessagePercentage);
+            if (roll < serverVars.bossDeathShowGHMessagePercentage)
             {
                 MonoBehaviour.print("random value show ads");
                 needToShowAds = true;
@@ -1435,27 +1434,27 @@ public class AdsHandler : MonoBehaviour
 
         ServerVars serverVars = GameModel.instance.serverVars;
 
-        float tempNumber = UnityEngine.Random.value;
+        float roll = UnityEngine.Random.value;
 
-        if (tempNumber <
+        if (roll <
             serverVars.bossDeathAdsChartboostPercentage)
         {
             ShowChartboostAds(ChartboostPlacement.BossDeath);
         }
-        else if (tempNumber <
+        else if (roll <
                  serverVars.bossDeathAdsChartboostPercentage +
                  serverVars.bossDeathAdsPlayHavenPercentage)
         {
             AppLovin.ShowInterstitial();
         }
-        else if (tempNumber <
+        else if (roll <
             serverVars.bossDeathAdsChartboostPercentage +
             serverVars.bossDeathAdsPlayHavenPercentage +
             serverVars.bossDeathAdsFlurryPercentage)
         {
             ShowFlurryVideoAds();
         }
-        else if (tempNumber <
+        else if (roll <
             serverVars.bossDeathAdsChartboostPercentage +
             serverVars.bossDeathAdsPlayHavenPercentage +
             serverVars.bossDeathAdsFlurryPercentage+
@@ -1472,74 +1471,70 @@ public class AdsHandler : MonoBehaviour
     void ShowFreeCoinAds()
     {
         ServerVars serverVars = GameModel.instance.serverVars;
-        AdsHandler adsHandler = this;
+        float roll = UnityEngine.Random.value;
 
-        float tempNumber = UnityEngine.Random.value;
-
-        if (tempNumber < serverVars.freeCoinsChartboostPercentage)
+        if (roll < serverVars.freeCoinsChartboostPercentage)
         {
-            adsHandler.ShowChartboostAds(ChartboostPlacement.FreeCoin);
+            ShowChartboostAds(ChartboostPlacement.FreeCoin);
         }
-        else if (tempNumber <
+        else if (roll <
                  serverVars.freeCoinsChartboostPercentage + serverVars.freeCoinsPlayHavenPercentage)
         {
-            adsHandler.ShowPlayHavenPlacement(PlayHavenPlacement.FreeCoin);
+            ShowPlayHavenPlacement(PlayHavenPlacement.FreeCoin);
         }
-        else if (tempNumber <
+        else if (roll <
             serverVars.freeCoinsChartboostPercentage +
             serverVars.freeCoinsPlayHavenPercentage +
             serverVars.freeCoinsFlurryPercentage)
         {
             ShowFlurryVideoAds();
         }
-        else if (tempNumber <
+        else if (roll <
             serverVars.freeCoinsChartboostPercentage +
             serverVars.freeCoinsPlayHavenPercentage +
             serverVars.freeCoinsFlurryPercentage +
             serverVars.freeCoinsTapjoyPercentage)
         {
-            adsHandler.ShowTapjoyOfferWall();
+            ShowTapjoyOfferWall();
         }
         else
         {
-            adsHandler.ShowTapjoyOfferWall();
+            ShowTapjoyOfferWall();
         }
     }
 
     void ShowFreeDiamondAds()
     {
         ServerVars serverVars = GameModel.instance.serverVars;
-        AdsHandler adsHandler = this;
+        float roll = UnityEngine.Random.value;
 
-        float tempNumber = UnityEngine.Random.value;
-
-        if (tempNumber < serverVars.freeDiamondsChartboostPercentage)
+        if (roll < serverVars.freeDiamondsChartboostPercentage)
         {
-            adsHandler.ShowChartboostAds(ChartboostPlacement.FreeDiamond);
+            ShowChartboostAds(ChartboostPlacement.FreeDiamond);
         }
-        else if (tempNumber <
+        else if (roll <
                  serverVars.freeDiamondsChartboostPercentage + serverVars.freeDiamondsPlayHavenPercentage)
         {
-            adsHandler.ShowPlayHavenPlacement(PlayHavenPlacement.FreeCoin);
+            ShowPlayHavenPlacement(PlayHavenPlacement.FreeCoin);
         }
-        else if (tempNumber <
+        else if (roll <
             serverVars.freeDiamondsChartboostPercentage +
             serverVars.freeDiamondsPlayHavenPercentage +
             serverVars.freeDiamondsFlurryPercentage)
         {
             ShowFlurryVideoAds();
         }
-        else if (tempNumber <
+        else if (roll <
             serverVars.freeDiamondsChartboostPercentage +
             serverVars.freeDiamondsPlayHavenPercentage +
             serverVars.freeDiamondsFlurryPercentage +
             serverVars.freeDiamondsTapjoyPercentage)
         {
-            adsHandler.ShowTapjoyOfferWall();
+            ShowTapjoyOfferWall();
         }
         else
         {
-            adsHandler.ShowTapjoyOfferWall();
+            ShowTapjoyOfferWall();
         }
     }
 
