@@ -7,12 +7,12 @@ public class CameraFollowScript : MonoBehaviour {
 	public float minY = -0.5f;
 	public float maxY = 1f;
 
-	private Transform theTransform;
+	private Transform cameraTransform;
 	private float followY;
 
 	void Start() {
-		theTransform = PlayScene.instance.mainCamera.transform;
-		followY = theTransform.position.y;
+		cameraTransform = PlayScene.instance.mainCamera.transform;
+		followY = cameraTransform.position.y;
 	}
 
 	// Moves by the change of the followed height, and the stage's parallax objects with it.
@@ -24,7 +24,7 @@ public class CameraFollowScript : MonoBehaviour {
 		float newY = Mathf.Clamp(boss.body.transform.position.y, minY, maxY);
 		Vector3 displacement = new Vector3(0, newY - followY, 0);
 		followY = newY;
-		theTransform.position += displacement;
+		cameraTransform.position += displacement;
 		foreach (ParallaxObjectScript parallaxObject in GetComponentsInChildren<ParallaxObjectScript>()) {
 			parallaxObject.updateCameraMove(displacement);
 		}

@@ -55,8 +55,7 @@ public class LoadingScreenScript : MonoBehaviour {
     }
 
     public void SetText(string iText) {
-        SpriteText loadingText = LoadingLabel.GetComponent<SpriteText>();
-        loadingText.Text = iText;
+        LoadingLabel.Text = iText;
     }
 
     /// <summary>
@@ -72,13 +71,13 @@ public class LoadingScreenScript : MonoBehaviour {
         
         // Ends either when loading finishes or when hasFailedToLoad is set from outside.
         while (PlayScene.instance.IsStageLoading() && !hasFailedToLoad) {
-            float randomTextNum = randomStart + incCounter + PlayScene.instance.GetStageLoadingPercentage() * 100;
+            float shownPercentage = randomStart + incCounter + PlayScene.instance.GetStageLoadingPercentage() * 100;
             
-            if (randomTextNum > 100) {
-                randomTextNum = 100;
+            if (shownPercentage > 100) {
+                shownPercentage = 100;
             }
                 
-            loadProgress.Text = Mathf.Floor(randomTextNum) + "%";
+            loadProgress.Text = Mathf.Floor(shownPercentage) + "%";
             
             yield return new WaitForSeconds(0.3f);
             incCounter += .4f;

@@ -19,9 +19,7 @@ public class Localization : MonoBehaviour {
         if (txtAsset == null) {
             Debug.LogError("Can't load Documents/Localization.txt");
         }
-        string text = txtAsset.text;
-
-        string[] lines = text.Split(new[] { '\n' });
+        string[] lines = txtAsset.text.Split(new[] { '\n' });
         int index = 0;
         // Starts at 1 to skip the header row.
         for (int lineIndex = 1; lineIndex < lines.Length; lineIndex++) {
@@ -34,15 +32,15 @@ public class Localization : MonoBehaviour {
             index = 0;
             // An id that fails to parse becomes 0 and overwrites entry 0.
             int.TryParse(values[0], out index);
-            string[] articles = new string[GHConst.LANGUAGE_COUNT];
+            string[] translations = new string[GHConst.LANGUAGE_COUNT];
             // Column 0 is the id and column 1 is skipped; the languages start at column 2, in the
             // order of the Language enum.
-            int languageIndex = 2;
+            int firstLanguageColumn = 2;
             for (int i = 0; i < GHConst.LANGUAGE_COUNT; i++) {
-                articles[i] = values[languageIndex + i];
+                translations[i] = values[firstLanguageColumn + i];
             }
 
-            allStrings[index] = articles;
+            allStrings[index] = translations;
         }
     }
     

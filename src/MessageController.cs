@@ -76,11 +76,11 @@ public class MessageController : MonoBehaviour {
                 GameObject go = (GameObject) list[i];
                 // A destroyed object compares equal to null; removing it and stepping i back keeps
                 // the next entry from being skipped.
-                if (go != null) { // object was destroyed, but not removed from our list. Get rid of the old reference.
+                if (go != null) {
 
                     go.SendMessage(msg.methodName, msg, SendMessageOptions.DontRequireReceiver);
                 }
-                else {
+                else { // object was destroyed, but not removed from our list. Get rid of the old reference.
                     list.RemoveAt(i);
                     i--;
                 }

@@ -424,7 +424,7 @@ public class SaveFile {
         // index to BossID prints the member name, or the bare number when no member has that
         // value.
         for (int i = 0; i < bossDieCount.Length; i++) {
-            saveString.Append(("bossDieCount[" + (BossID)i + "]:" + bossDieCount[i] + "\t\t"));
+            saveString.Append("bossDieCount[" + (BossID)i + "]:" + bossDieCount[i] + "\t\t");
         }
         saveString.Append("\n\n");
 
