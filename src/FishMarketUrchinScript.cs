@@ -41,9 +41,9 @@ public class FishMarketUrchinScript : MonoBehaviour
 		}
 	}
 	
-	protected virtual void OnTriggerEnter(Collider _collider)
+	protected virtual void OnTriggerEnter(Collider iCollider)
 	{
-		if(boss != null && _collider.gameObject == boss.head.gameObject)
+		if(boss != null && iCollider.gameObject == boss.head.gameObject)
 		{
 			attached = true;
             transform.localScale = Vector3.one;

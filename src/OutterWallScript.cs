@@ -10,11 +10,11 @@ public class OutterWallScript : MonoBehaviour {
 	void Update () {
 	}
 
-    protected virtual void OnTriggerEnter(Collider iCollision)
+    protected virtual void OnTriggerEnter(Collider iCollider)
     {
         // The tag test runs first, so only tagged body parts are looked up.
-        if (iCollision.gameObject.tag == GHConst.TAG_BODY_PART) {
-            BodyPart bodyPart = iCollision.gameObject.GetComponent<BodyPart>();
+        if (iCollider.gameObject.tag == GHConst.TAG_BODY_PART) {
+            BodyPart bodyPart = iCollider.gameObject.GetComponent<BodyPart>();
             if (bodyPart != null) {
                 bodyPart.DisableColliderShortly();
             }

@@ -89,15 +89,15 @@ public class ThorsHammerWeaponScript : SwordActionMeleeWeaponScript {
 		// after a full second with no new hit.
 		StopCoroutine("DelaySetToKinamatic");
 
-		// the velcity right after the collusion
-		float current_velocity = gameObject.rigidbody.velocity.sqrMagnitude;
+		// the velocity right after the collision
+		float currentSqrSpeed = gameObject.rigidbody.velocity.sqrMagnitude;
 
 		// if collide the boss
-		if(!firstFall && !IsBeingDragged && iCollision.gameObject.tag == GHConst.TAG_BODY_PART && current_velocity >= hitBossVelocitySquare) {
+		if(!firstFall && !IsBeingDragged && iCollision.gameObject.tag == GHConst.TAG_BODY_PART && currentSqrSpeed >= hitBossVelocitySquare) {
 			hitBoss = true;
 		}
 
-		// Homing: on collusion, set the force towards the boss to 0.
+		// Homing: on collision, set the force towards the boss to 0.
 		// Fall from the ceiling: stop after contact with the floor.
 		if(ishoming || firstFall) {
 			
@@ -159,13 +159,13 @@ public class ThorsHammerWeaponScript : SwordActionMeleeWeaponScript {
 		}
 	}
 
-	protected void OnTriggerEnter (Collider iCollision) {
+	protected void OnTriggerEnter (Collider iCollider) {
 		
-		// the velcity after the collusion
-		float current_velocity = gameObject.rigidbody.velocity.sqrMagnitude;
+		// the velocity after the collision
+		float currentSqrSpeed = gameObject.rigidbody.velocity.sqrMagnitude;
 		
 		// if collide the boss
-		if(triggerOn && IsBeingDragged && iCollision.gameObject.tag == GHConst.TAG_BODY_PART && current_velocity >= hitBossVelocitySquare) {
+		if(triggerOn && IsBeingDragged && iCollider.gameObject.tag == GHConst.TAG_BODY_PART && currentSqrSpeed >= hitBossVelocitySquare) {
 
 			GameObject explosionPref = null;
 
@@ -192,7 +192,7 @@ public class ThorsHammerWeaponScript : SwordActionMeleeWeaponScript {
 			GHTool.PlaySound(explosionSounds, theTransform.position);
 			
 			AddForceAndTorque(explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, theTransform.position);
-			SendBossDamage(iCollision);
+			SendBossDamage(iCollider);
 			
 			GHTool.PlaySound(collideBossSounds, transform.position);
 
@@ -255,15 +255,15 @@ public class ThorsHammerWeaponScript : SwordActionMeleeWeaponScript {
 
 			rigidbody.AddForce((bossTran.position - hammerTran.position).normalized * deltaHomingForce, ForceMode.Force);
 
-			Quaternion dragDirection = Quaternion.LookRotation((bossTran.position - hammerTran.position).normalized, new Vector3(0, 0, -1));
+			Quaternion towardBossRotation = Quaternion.LookRotation((bossTran.position - hammerTran.position).normalized, new Vector3(0, 0, -1));
 
 			// Clearing x and y leaves only the z part of the quaternion, so the hammer turns in
 			// the screen plane and does not flip.
-			dragDirection.x = 0;
-			dragDirection.y = 0;
+			towardBossRotation.x = 0;
+			towardBossRotation.y = 0;
 
 			// Ensure the hammer doesn't flip down
-			GHTool.RotateTo(gameObject, dragDirection.eulerAngles, 0,  null, null);
+			GHTool.RotateTo(gameObject, towardBossRotation.eulerAngles, 0,  null, null);
 			rigidbody.freezeRotation = true;
 
 			// Rotation stays frozen for 0.5 s so the hammer keeps pointing at the boss at the

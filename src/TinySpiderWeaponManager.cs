@@ -58,17 +58,17 @@ public class TinySpiderWeaponManager : WeaponManager {
 		yield return new WaitForSeconds(webTime);
 	}
 
-	protected IEnumerator animateSpider(GameObject spiderPrefab, Transform spiderEndPosition) {
-		if(spiderPrefab != null && spiderEndPosition != null) {
-			Vector3 beginPosition = spiderPrefab.transform.localPosition;
-			Vector3 endPosition = spiderEndPosition.localPosition;
+	protected IEnumerator animateSpider(GameObject iSpider, Transform iSpiderEnd) {
+		if(iSpider != null && iSpiderEnd != null) {
+			Vector3 beginPosition = iSpider.transform.localPosition;
+			Vector3 endPosition = iSpiderEnd.localPosition;
 			// The duration is picked once for each spider, so each one keeps its own steady pace,
 			// different from the others.
 			float spiderTime = Random.Range(spiderTimeMin,spiderTimeMax);
 			for(;;) {
-				GHTool.Move(spiderPrefab, beginPosition, endPosition, spiderTime, null, null);
+				GHTool.Move(iSpider, beginPosition, endPosition, spiderTime, null, null);
 				yield return new WaitForSeconds(spiderTime);
-				GHTool.Move(spiderPrefab, endPosition, beginPosition, spiderTime, null, null);
+				GHTool.Move(iSpider, endPosition, beginPosition, spiderTime, null, null);
 				yield return new WaitForSeconds(spiderTime);
 			}
 		}

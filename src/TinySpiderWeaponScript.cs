@@ -226,7 +226,7 @@ public class TinySpiderWeaponScript : WeaponScript {
 			// A new target is picked once the spider is near the current one, i.e. squared
 			// distance under radius/100, somewhere within the part's radius.
 			if(Mathf.Abs ((spiderPosition - randomPosition).sqrMagnitude) < bossPartRadius / 100) {
-				randomPosition = (Vector3) (Random.insideUnitCircle * bossPartRadius);
+				randomPosition = Random.insideUnitCircle * bossPartRadius;
 			}
 			// z is set every time because insideUnitCircle leaves it at zero.
 			randomPosition.z = -0.54f;

@@ -11,23 +11,23 @@ public class TubeManArmWeaponScript : WeaponScript {
 	/// Pushes the boss part away from the arm and damages it, at most once every cooldownAfterHit
 	/// seconds.
 	/// </summary>
-	protected void OnTriggerEnter (Collider iCollision) {
+	protected void OnTriggerEnter (Collider iCollider) {
 		if(hitCooldown) {
 			return;
 		}
-		if(iCollision.gameObject.tag == GHConst.TAG_BODY_PART) {
-			Vector3 forceDirection = iCollision.gameObject.transform.position - transform.position;
+		if(iCollider.gameObject.tag == GHConst.TAG_BODY_PART) {
+			Vector3 forceDirection = iCollider.gameObject.transform.position - transform.position;
 			forceDirection.Normalize();
 			forceDirection *= pushForce;
-			iCollision.gameObject.rigidbody.AddForce(forceDirection);
-			SendBossDamage(iCollision);
+			iCollider.gameObject.rigidbody.AddForce(forceDirection);
+			SendBossDamage(iCollider);
 			StartCoroutine(HitCooldown());
 		}
 	}
 
-	protected void OnTriggerStay (Collider iCollision) {
+	protected void OnTriggerStay (Collider iCollider) {
 		// While the arm stays in contact, hits repeat whenever the cooldown runs out.
-		OnTriggerEnter(iCollision);
+		OnTriggerEnter(iCollider);
 	}
 
 	private IEnumerator HitCooldown() {

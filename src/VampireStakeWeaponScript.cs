@@ -33,13 +33,13 @@ public class VampireStakeWeaponScript : ArrowWeaponScript {
 		// Do normal explosion if hasnt collided yet
 		if ( !hasCollided ) {
 
-			GameObject bossHitGO = null;
+			GameObject explosionPrefab = null;
 
 			// hasDamagedBoss limits boss damage to one hit per stake even though it may pass
 			// through several body parts.
 			if ( iCollider.gameObject.tag == GHConst.TAG_BODY_PART && !hasDamagedBoss ) {
 
-				bossHitGO = GetExplosionPrefabOnBoss();
+				explosionPrefab = GetExplosionPrefabOnBoss();
 				GHTool.PlaySound( collideBossSounds, iCollider.transform.position );
 				SendBossDamage( iCollider );
 				hasDamagedBoss = true;
@@ -50,12 +50,12 @@ public class VampireStakeWeaponScript : ArrowWeaponScript {
 			}
 			else if ( iCollider.gameObject.tag == GHConst.TAG_WALL || doWallExplosionOnOthers ) {
 
-				bossHitGO = GetExplosionPrefabOnWall();
+				explosionPrefab = GetExplosionPrefabOnWall();
 				GHTool.PlaySound( collideWallSounds, iCollider.transform.position );
 				hasCollided = true;
 			}
 
-			DoExplosion( bossHitGO, explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, theTransform.position );
+			DoExplosion( explosionPrefab, explosionForce, explosionTorque, explosionRadius, explosionUpwardMult, theTransform.position );
 
 			// Only the first remains prefab is used; an empty array skips remains.
 			if( remainPrefabs.Length > 0)
@@ -142,11 +142,11 @@ public class VampireStakeWeaponScript : ArrowWeaponScript {
 			// one exit explosion.
 			enteredBoss--;
 			if ( enteredBoss == 0 ) {
-				GameObject bossHitGO = GetExplosionPrefabOnBoss();
+				GameObject explosionPrefab = GetExplosionPrefabOnBoss();
 				GHTool.PlaySound( collideBossSounds, iCollider.transform.position );
 				// Force is zero here, so the exit burst only spins nearby bodies and does not push
 				// them.
-				DoExplosion( bossHitGO, 0, explosionTorque, explosionRadius, explosionUpwardMult, theTransform.position );
+				DoExplosion( explosionPrefab, 0, explosionTorque, explosionRadius, explosionUpwardMult, theTransform.position );
 			}
 
 			// A stake stuck somewhere has lost its rigidbody and spurts nothing.

@@ -17,10 +17,10 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 	
 	protected BossScript boss;
 	protected Transform bossTran;
-	protected Transform hammerTran;
+	protected Transform axeTran;
 	protected float deltaHomingForce;
 
-	private int hitCount1;
+	private int hitCount;
 	private int VikingbloodLevel;
 	
 	// ======================================
@@ -37,7 +37,7 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 		BossScript.bossDeathDelegate += bossDeathHandler;
 		
 		bossTran = PlayScene.instance.GetBossBodyTransform();
-		hammerTran = gameObject.rigidbody.transform;
+		axeTran = gameObject.rigidbody.transform;
 		
 		// Scaling by mass gives the same acceleration for any rigidbody; for example homingForce
 		// 100 and mass 0.5 give 400.
@@ -84,7 +84,7 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 		GHTool.PlaySound ( axeThrowSounds, transform.position );
 		// Set velocity to zero then apply force
 		rigidbody.velocity = Vector3.zero;
-		rigidbody.AddForce((bossTran.position - hammerTran.position).normalized * deltaHomingForce, ForceMode.Force );	// Add force towards boss
+		rigidbody.AddForce((bossTran.position - axeTran.position).normalized * deltaHomingForce, ForceMode.Force );	// Add force towards boss
 		rigidbody.AddTorque ( Vector3.forward * 1500);	// Add normal torque
 		IsBeingDragged = false;
 		// Keeps the axe on the 2D plane, spinning only around z.
@@ -92,23 +92,23 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 		turnPSOff();
 	}
 
-	protected override void OnCollisionEnter ( Collision collision )
+	protected override void OnCollisionEnter ( Collision iCollision )
 	{
 		if ( !hasCollidedBoss ) {
 
 			bool hitBlade = false;
 
-			float mag = collision.relativeVelocity.sqrMagnitude;
+			float mag = iCollision.relativeVelocity.sqrMagnitude;
 			if ( mag >= hitBossVelocitySquare ) {
 
-				foreach ( ContactPoint contact in collision.contacts ) {
+				foreach ( ContactPoint contact in iCollision.contacts ) {
 					// Only contact on the collider named "Blade" can pin the axe to the boss.
 					if ( contact.thisCollider.name == "Blade") {
 						hitBlade = true;
 					}
 				}
 
-				if ( collision.gameObject.tag == "BodyPart" ) {
+				if ( iCollision.gameObject.tag == GHConst.TAG_BODY_PART ) {
 					//Stab a joint
 					if(canStab && hitBlade)
 					{
@@ -116,7 +116,7 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 						// The joint breaks under a strong pull, and otherwise it is removed after
 						// 5 s; stabbing is allowed again after 1 s.
 						joint.breakForce = 100f;
-						joint.connectedBody = collision.rigidbody;
+						joint.connectedBody = iCollision.rigidbody;
 						canStab = false;
 						StartCoroutine(RemoveJointSoon(joint));
 						StartCoroutine(CanStabAgainSoon());
@@ -136,7 +136,7 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 					bool canHit = true;
 					
 					Vector3 collidePoint = Vector3.zero;
-					foreach ( ContactPoint contact in collision.contacts ) {
+					foreach ( ContactPoint contact in iCollision.contacts ) {
 						// Any contact on a "NoCut" collider cancels damage for this whole
 						// collision.
 						if ( contact.thisCollider.name == "NoCut" ) {
@@ -149,31 +149,31 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 					if ( canHit ) {
 						
 						// Call hit back
-						SendBossMeleeDamage ( collision, dragScript.isBeingDragged );
+						SendBossMeleeDamage ( iCollision, dragScript.isBeingDragged );
 
 						GHTool.PlaySound(axehitSounds, transform.position);
-						DoExplosion ( explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius,  explosionUpwardMult, collision.transform.position );
+						DoExplosion ( explosionPSOnBossPrefab[weaponLevelInInt], explosionForce, explosionTorque, explosionRadius,  explosionUpwardMult, iCollision.transform.position );
 						
 						//Blood events
-						hitCount1++;
+						hitCount++;
 						
 						// Blood chance goes 10% on the first hit, 30% on the second and always on
 						// the third, after which the count starts over.
 						int newRandom = (int)(Random.value*100f);
-						if(hitCount1 == 3)
+						if(hitCount == 3)
 						{
 							AddBlood();
-							hitCount1 = 0;
+							hitCount = 0;
 						}
 						
 						else
 						{
-							if(hitCount1==2)
+							if(hitCount==2)
 							{
 								if(newRandom<30)
 								AddBlood();
 							}
-							else if(hitCount1==1)
+							else if(hitCount==1)
 							{
 								if(newRandom<10)
 								AddBlood();
@@ -187,10 +187,10 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 
 	protected override void AddBlood ()
 	{
-		Transform getBlood = gameObject.transform.FindChild("Blood");
-		print (  "transform blood: " + getBlood );
+		Transform bloodTransform = gameObject.transform.FindChild("Blood");
+		print (  "transform blood: " + bloodTransform );
 		GameObject bloodStuff;
-		if ( getBlood == null )
+		if ( bloodTransform == null )
 		{
 			//if there's no blood yet, just add lv1 blood
 			bloodStuff = Instantiate(bloodPrefab) as GameObject;
@@ -205,7 +205,7 @@ public class VikingSwordWeaponScript : HeroSwordWeaponScript
 		}
 		else
 		{
-			bloodStuff=getBlood.gameObject;
+			bloodStuff=bloodTransform.gameObject;
 			VikingbloodLevel++;
 		}
 		tk2dSprite blood = bloodStuff.GetComponent<tk2dSprite>();

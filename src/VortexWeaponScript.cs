@@ -12,8 +12,8 @@ public class VortexWeaponScript : WeaponScript {
 	
 	private ParticleSystem				ps;
 	private GameObject					explosionPrefab;
-	private List<Rigidbody>				colliders;
-	private SphereCollider				collider;
+	private List<Rigidbody>				pulledBodies;
+	private SphereCollider				sphereCollider;
 	
 	
 	protected override void Start () {
@@ -23,16 +23,16 @@ public class VortexWeaponScript : WeaponScript {
 			ps = particleEmitter.GetComponent<ParticleSystem>();
 		}
 		
-		colliders = new List<Rigidbody>();
-		collider = GetComponent<SphereCollider>();
+		pulledBodies = new List<Rigidbody>();
+		sphereCollider = GetComponent<SphereCollider>();
 		
 		
 		// Bodies already inside the radius at spawn are pulled straight away, without waiting for
 		// the first 0.2 s scan.
-		Collider [] areaColliders = Physics.OverlapSphere( gameObject.transform.position, collider.radius );
+		Collider [] areaColliders = Physics.OverlapSphere( gameObject.transform.position, sphereCollider.radius );
 		foreach ( Collider hit in areaColliders ) {
 			if ( hit.gameObject.rigidbody != null ) {
-				colliders.Add ( hit.gameObject.rigidbody );
+				pulledBodies.Add ( hit.gameObject.rigidbody );
 			}
 		}
 		
@@ -44,17 +44,17 @@ public class VortexWeaponScript : WeaponScript {
 	
 	protected override void Update () {
 		// Iterates backwards so destroyed bodies can be removed while looping.
-		for ( int i = colliders.Count-1; i >= 0 ; i-- ) {
-			Rigidbody rb = colliders[i];
+		for ( int i = pulledBodies.Count-1; i >= 0 ; i-- ) {
+			Rigidbody rb = pulledBodies[i];
 			if ( rb != null ) {
-				Vector3 vector = transform.position - rb.gameObject.transform.position;
-				vector.Normalize();
+				Vector3 towardCentre = transform.position - rb.gameObject.transform.position;
+				towardCentre.Normalize();
 				// Multiplying by mass gives every body the same pull acceleration toward the
 				// centre.
-				rb.AddForce( vector * vortexForce * rb.gameObject.rigidbody.mass );
+				rb.AddForce( towardCentre * vortexForce * rb.gameObject.rigidbody.mass );
 				rb.AddTorque( 0, 0, 10 );
 			} else {
-				colliders.RemoveAt( i );
+				pulledBodies.RemoveAt( i );
 			}
 		}
 	}
@@ -83,10 +83,10 @@ public class VortexWeaponScript : WeaponScript {
 		while ( true ) {
 			yield return new WaitForSeconds( 0.2f );
 			
-			Collider [] newColliders = Physics.OverlapSphere( gameObject.transform.position, collider.radius );
+			Collider [] newColliders = Physics.OverlapSphere( gameObject.transform.position, sphereCollider.radius );
 			foreach ( Collider hit in newColliders ) {
-				if ( hit.gameObject.rigidbody != null && colliders.IndexOf( hit.gameObject.rigidbody ) < 0 ) {
-					colliders.Add ( hit.gameObject.rigidbody );
+				if ( hit.gameObject.rigidbody != null && pulledBodies.IndexOf( hit.gameObject.rigidbody ) < 0 ) {
+					pulledBodies.Add ( hit.gameObject.rigidbody );
 				}
 			}
 		}

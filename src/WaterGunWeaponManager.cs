@@ -158,8 +158,7 @@ public class WaterGunWeaponManager : GunWeaponManager
 				LaunchWeapon ( weaponScript, launchVector, iLaunchForce, tapToAutoAim );
 			}
 			
-			GameObject loadingEffectGO = null;
-			loadingEffectGO = shotPSOnBulletCreationPrefab[currentWeaponLevel];
+			GameObject loadingEffectGO = shotPSOnBulletCreationPrefab[currentWeaponLevel];
 			if(GameModel.IsHudIPad() && waterGunIPADPS != null)
 				loadingEffectGO = waterGunIPADPS;
 			
@@ -178,10 +177,10 @@ public class WaterGunWeaponManager : GunWeaponManager
 				if ( effectTransform != null ) {
 					effectTransform.particleSystem.transform.Rotate(90,90,0);
 					effectTransform.particleSystem.startSpeed = waterSpeed*ratio;
-					effectTransform.particleSystem.emissionRate = effectTransform.particleSystem.emissionRate*(ratio+MIN_SWIPE_SPEED);
+					effectTransform.particleSystem.emissionRate = effectTransform.particleSystem.emissionRate*(ratio+0.1f);
 					
 					if(currentWeaponLevel==1)
-						effectTransform.Find("Pool").particleSystem.startSize = MIN_SWIPE_SPEED;
+						effectTransform.Find("Pool").particleSystem.startSize = 0.1f;
 					
 				}
 			}
@@ -199,11 +198,9 @@ public class WaterGunWeaponManager : GunWeaponManager
 	
 	protected override void LaunchWeapon ( WeaponScript iWeaponScript, Vector3 iLaunchVector, float iLaunchForce, bool iTapToAutoAim )
 	{
-		Vector3 position = Vector3.zero;
-		position = iLaunchVector;
 		// The same ratio shortens the throw of the stream as ammo runs low.
-		iWeaponScript.rigidbody.AddForce ( position.normalized * iLaunchForce * ratio, ForceMode.Acceleration );
-		Quaternion lookQ =  Quaternion.LookRotation ( position, new Vector3 ( 0, 0, -1 ) );
+		iWeaponScript.rigidbody.AddForce ( iLaunchVector.normalized * iLaunchForce * ratio, ForceMode.Acceleration );
+		Quaternion lookQ =  Quaternion.LookRotation ( iLaunchVector, new Vector3 ( 0, 0, -1 ) );
 		lookQ.x = 0;
 		lookQ.y = 0;
 		iWeaponScript.transform.rotation = lookQ;

@@ -93,19 +93,19 @@ public class WeaponManager : MonoBehaviour {
 	
 	// If returns 0 then part of weapon level
 	protected int GetWeaponLevel() {
-		int iSpawnLevel = 0; // Starts at 0, location in round array
+		int spawnLevel = 0; // Starts at 0, location in round array
 		
 		if (weaponLevel == WeaponLevel.Maxed) {
 			return 1;
 		}
-		return iSpawnLevel;
+		return spawnLevel;
 	}
 	
 	public virtual void InitWeaponManager(WeaponID iWeaponID) {
 		weaponID = iWeaponID;
 		
 		// Need to register for upgrade path stuff
-		WeaponInfo info = GameModel.instance.GetWeaponInfo(iWeaponID) as WeaponInfo;
+		WeaponInfo info = GameModel.instance.GetWeaponInfo(iWeaponID);
 		if (info == null && 
 			iWeaponID != WeaponID.None && 
 			iWeaponID != WeaponID.NONE) {
@@ -130,8 +130,7 @@ public class WeaponManager : MonoBehaviour {
 	}
 	
 	public virtual void WeaponManagerAction(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, TouchType iTouchType) {
-		// This value is the squared drag distance, not a length.
-		float nextSqrPos = (iEndedPos - iBeganPos).sqrMagnitude;
+		float swipeSqrDistance = (iEndedPos - iBeganPos).sqrMagnitude;
 		if (iTouchType == TouchType.OnBegan) {
 			// Each new touch restarts the hold delay, clears auto fire and opens a one second
 			// window in which a release counts as a swipe or tap.
@@ -153,7 +152,7 @@ public class WeaponManager : MonoBehaviour {
 				// Tap to aim : either you hit item dead on and you swipe it dead on
 				// quickly or you just tap to target... and then it hits
 				if (swipeTimer > 0) {
-					if (nextSqrPos > MIN_DISTANCE_TO_AIM_SQUARED) {
+					if (swipeSqrDistance > MIN_DISTANCE_TO_AIM_SQUARED) {
 						doAction = true;
 						coolDownTimer = coolDownClick[GetWeaponLevel()];
 					}
@@ -168,7 +167,7 @@ public class WeaponManager : MonoBehaviour {
 				// For example, a 40 unit drag released after 0.5 s gives 1600 / 0.25 / 30 ≈ 213.
 				// Speeds below 0.1 use the 0.1 floor, speeds of 1 or more use the full
 				// launchForce, and speeds in between scale it.
-				float swipeSpeed = nextSqrPos;
+				float swipeSpeed = swipeSqrDistance;
 				swipeSpeed /= Mathf.Pow((1f-swipeTimer), 2f);
 				swipeSpeed /= SPEED_NORMALIZE_FACTOR;
 				
@@ -191,23 +190,23 @@ public class WeaponManager : MonoBehaviour {
 	protected virtual WeaponScript CreateWeapon(GameObject iTouchedGO, Vector3 iBeganPos, Vector3 iEndedPos, float iLaunchForce, TouchType iTouchType) {
 		WeaponScript weaponScript = null;
 		
-		int iSpawnLevel = GetWeaponLevel();
+		int spawnLevel = GetWeaponLevel();
 		
 		bool doCreation = false;
 		// When maxCountPreventsCreation is false, creation always happens; the count limit then
 		// only triggers removal of an older instance.
-		if (currentWeaponCount < maximumCount[iSpawnLevel] || 
-			maximumCount[iSpawnLevel] < 0 || !maxCountPreventsCreation) {
+		if (currentWeaponCount < maximumCount[spawnLevel] || 
+			maximumCount[spawnLevel] < 0 || !maxCountPreventsCreation) {
 			doCreation = true;
 		}
 		
 		// Regenerate a hotkey
 		if (doCreation && 
-			maximumCount[iSpawnLevel] > 0 && 
-			currentWeaponCount >= maximumCount[iSpawnLevel] && 
+			maximumCount[spawnLevel] > 0 && 
+			currentWeaponCount >= maximumCount[spawnLevel] && 
 			!maxCountPreventsCreation &&
 			weaponPrefab.GetComponent<WeaponScript>() != null) {
-			/* Why is this iWeaponScript like this?
+			/* Why is this code like this?
 			Because if someone is trying to use the slingshot/machine gun,
 			and multiple firings happen, and destroytime is less than the regeneration of
 			the hotkey, then it will regenerate multiple slings shots...
@@ -231,9 +230,7 @@ public class WeaponManager : MonoBehaviour {
 				weaponScript.destroyWeaponDelegate += DestroyWeaponHandler;
 				currentWeaponCount ++;
 				
-				Vector3 nextPosition = iEndedPos;
-
-				weaponScript.InitWeaponScript(iTouchedGO, nextPosition, weaponLevel);
+				weaponScript.InitWeaponScript(iTouchedGO, iEndedPos, weaponLevel);
 				
 				LaunchWeapon(weaponScript, iEndedPos-iBeganPos, iLaunchForce, tapToAutoAim);
 			}
@@ -253,9 +250,9 @@ public class WeaponManager : MonoBehaviour {
 			if(bossScript == null) return;
 			
 			// Aims at a random point on the line between body and head.
-			Vector3 headPosition = (bossScript.head.transform.position-bossScript.body.transform.position)*Random.value + bossScript.body.transform.position;
+			Vector3 aimPosition = (bossScript.head.transform.position-bossScript.body.transform.position)*Random.value + bossScript.body.transform.position;
 			Vector3 currentPosition = iWeaponScript.transform.position;
-			launchVector = headPosition - currentPosition;
+			launchVector = aimPosition - currentPosition;
 		}
 		else if (iLaunchVector.sqrMagnitude < 0.001f) {
 			// hock weapon up

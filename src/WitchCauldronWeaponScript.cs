@@ -50,8 +50,6 @@ public class WitchCauldronWeaponScript : WeaponScript {
 	
 	protected override void OnCollisionEnter(Collision iCollision) {
 		
-		GameObject cauldronGO = iCollision.gameObject;
-		
 		base.OnCollisionEnter(iCollision);
 
 		bool hasCollidedTip = false;
