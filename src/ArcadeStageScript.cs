@@ -47,7 +47,7 @@ public class ArcadeStageScript : StageScript
         StartCoroutine(runBasketball());
     }
     
-    public void arcadeUpdateScore(int num)
+    public void arcadeUpdateScore(int iPoints)
     {
     	// The score is stored in this saved-variable slot. Once it reaches maxScore, updates stop.
     	int scoreNum = GameModel.instance.GetStageSavedVar (StageID.Arcade, StageSavedVar.PlaygroundSeasawPartCollect);
@@ -56,7 +56,7 @@ public class ArcadeStageScript : StageScript
     		return;
     	}
     	
-    	scoreNum += num;
+    	scoreNum += iPoints;
     	
 		if(scoreboard != null && scoreboard.GetComponent<tk2dTextMesh>() != null)
 		{

@@ -28,8 +28,8 @@ public class FastFoodDeepFryerScript : StageObjectScript
     {
         if (iCollider.gameObject.tag == GHConst.TAG_BODY_PART)
         {
-            DraggableObject tempButtScript = iCollider.gameObject.GetComponent<DraggableObject>();
-            if (tempButtScript != null && tempButtScript.isBeingDragged)
+            DraggableObject dragScript = iCollider.gameObject.GetComponent<DraggableObject>();
+            if (dragScript != null && dragScript.isBeingDragged)
             {
             	// Time only counts while the part is being dragged, and leaving resets it.
             	// isFrying stops a second fry from starting.
@@ -50,8 +50,8 @@ public class FastFoodDeepFryerScript : StageObjectScript
     {
         if (iCollider.gameObject.tag == GHConst.TAG_BODY_PART)
         {
-            DraggableObject tempButtScript = iCollider.gameObject.GetComponent<DraggableObject>();
-            if (tempButtScript != null && tempButtScript.isBeingDragged)
+            DraggableObject dragScript = iCollider.gameObject.GetComponent<DraggableObject>();
+            if (dragScript != null && dragScript.isBeingDragged)
             {
             	timerToHold = 0;
             	print("cancelling boss fry");

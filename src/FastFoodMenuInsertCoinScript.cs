@@ -24,14 +24,14 @@ public class FastFoodMenuInsertCoinScript : InsertCoinScript
 					float angle = 25*(i-1);
 					Quaternion rot = Quaternion.AngleAxis(angle, Vector3.forward);
 					
-				 	GameObject wego = WeaponManagerHandler.InstantiateWeapon(fastFoodFoodPrefabs[Random.Range(0,fastFoodFoodPrefabs.Length)]);
-				 	wego.transform.position = spawnFoodTransform.transform.position + Vector3.left*(i-1)*0.32f;
+				 	GameObject foodGO = WeaponManagerHandler.InstantiateWeapon(fastFoodFoodPrefabs[Random.Range(0,fastFoodFoodPrefabs.Length)]);
+				 	foodGO.transform.position = spawnFoodTransform.position + Vector3.left*(i-1)*0.32f;
 					
 					// Moves by the difference so the item ends at z = -0.54 whatever its spawned z
 					// was.
-					GHTool.MoveBy(wego, Vector3.forward*-0.54f-Vector3.forward*wego.transform.position.z, 0.1f);
+					GHTool.MoveBy(foodGO, Vector3.forward*-0.54f-Vector3.forward*foodGO.transform.position.z, 0.1f);
 				 	
-					wego.rigidbody.AddForce(rot*Vector3.up*100, ForceMode.Acceleration);
+					foodGO.rigidbody.AddForce(rot*Vector3.up*100, ForceMode.Acceleration);
 				}			
 			}
 		}

@@ -38,13 +38,13 @@ public class FastFoodSodaFountainStageObjectScript : 	StageObjectScript
 		yield return new WaitForSeconds(0.5f);
 		if(iceCubePrefab != null && iceCreatePoint != null)
 		{
-			GameObject scube = WeaponManagerHandler.InstantiateWeapon(iceCubePrefab);
-			Vector3 scubePos = iceCreatePoint.position;
+			GameObject iceCube = WeaponManagerHandler.InstantiateWeapon(iceCubePrefab);
+			Vector3 iceCubePos = iceCreatePoint.position;
 			// Puts the cube on the weapon plane used by the other spawned weapons.
-			scubePos.z = -0.54f;
-			scube.transform.position = scubePos;
+			iceCubePos.z = -0.54f;
+			iceCube.transform.position = iceCubePos;
 			// Random push to the right, anywhere from 0 to 75.
-			scube.GetComponent<Rigidbody>().AddForce(Vector3.right*(Random.value*75), ForceMode.Acceleration);
+			iceCube.GetComponent<Rigidbody>().AddForce(Vector3.right*(Random.value*75), ForceMode.Acceleration);
 		}
 		
 		if(iceCubeCreatePS != null && iceCreatePoint != null)

@@ -46,13 +46,13 @@ public class FishMarketCoffeeManagerScript : StageObjectScript
 			// cooldown.
 			collider.enabled = false;
 			// The thrown cup takes the boss body's z so its collision can reach the boss.
-			GameObject shard = (GameObject)Instantiate(coffeeCup, new Vector3(transform.position.x, transform.position.y, PlayScene.instance.GetBossBodyTransform().position.z), Quaternion.identity);
-			if(shard != null)
+			GameObject thrownCup = (GameObject)Instantiate(coffeeCup, new Vector3(transform.position.x, transform.position.y, PlayScene.instance.GetBossBodyTransform().position.z), Quaternion.identity);
+			if(thrownCup != null)
 			{
 				// VelocityChange makes the throw speed 5 times the normalized swipe direction,
 				// whatever the swipe force.
-				shard.rigidbody.AddForce(iSwipeNormalizedDirection.x*5, iSwipeNormalizedDirection.y*5,0.0f, ForceMode.VelocityChange);
-				shard.AddComponent<destroyThisTimed>().destroyTime = 5;
+				thrownCup.rigidbody.AddForce(iSwipeNormalizedDirection.x*5, iSwipeNormalizedDirection.y*5,0.0f, ForceMode.VelocityChange);
+				thrownCup.AddComponent<destroyThisTimed>().destroyTime = 5;
 			}
 			transform.position = GHConst.POS_OFF_SCREEN;
 			used = true;

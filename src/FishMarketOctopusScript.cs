@@ -7,7 +7,7 @@ public class FishMarketOctopusScript : MonoBehaviour
 	
 	protected BossScript boss;
 	protected GameObject octopus;
-	public bool usedLanedMine;
+	public bool placedOctopusHead;
 	
 	protected virtual void Start()
 	{
@@ -18,17 +18,16 @@ public class FishMarketOctopusScript : MonoBehaviour
 		{
 			// The push goes half the horizontal gap to the boss head and one unit up; the z of the
 			// head position is used as given, not as a difference.
-			Vector3 tempDif = new Vector3((boss.head.transform.position.x - transform.position.x)/2.0f, 1.0f, boss.head.transform.position.z);
-			Quaternion temp_rotate = Quaternion.identity;
-			temp_rotate = Quaternion.LookRotation(tempDif, new Vector3(0,0,1));
+			Vector3 push = new Vector3((boss.head.transform.position.x - transform.position.x)/2.0f, 1.0f, boss.head.transform.position.z);
+			Quaternion rotation = Quaternion.LookRotation(push, new Vector3(0,0,1));
 			// Zeroing x and y leaves only the z part of the look rotation, so the object turns in
 			// the screen plane only.
-			temp_rotate.x = 0;
-			temp_rotate.y = 0;
+			rotation.x = 0;
+			rotation.y = 0;
 
-			gameObject.transform.rotation = temp_rotate;
+			gameObject.transform.rotation = rotation;
 			transform.Rotate(0, 0, 90);
-			rigidbody.AddForce(tempDif * 4, ForceMode.Impulse);
+			rigidbody.AddForce(push * 4, ForceMode.Impulse);
 		}
 	}
 	
@@ -50,7 +49,7 @@ public class FishMarketOctopusScript : MonoBehaviour
 			if(octopusHead != null)
 			{
 				octopus = Instantiate(octopusHead, boss.head.hairGO.transform.position, boss.head.hairGO.transform.rotation) as GameObject;
-				usedLanedMine = true;
+				placedOctopusHead = true;
 				octopus.transform.parent = boss.head.transform;
 				octopus.transform.localPosition += new Vector3(0.0f, 0.2f, -0.1f);
 			}

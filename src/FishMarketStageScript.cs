@@ -27,7 +27,7 @@ public class FishMarketStageScript : StageScript
 	private Vector3 BG2_POS = new Vector3(0.0f, 0.8545833f, 0.0f);
 	private Vector3 BG3_POS = new Vector3(0.0f, 0.1174978f, 0.0f);
 	private Vector3 BG3_SCALE = new Vector3(1.0f, 4.5f, 1.0f);
-	private Vector3 LEFT_PILLAR_PART = new Vector3(-1.444271f, 0.2450047f, 1.8f);
+	private Vector3 LEFT_PILLAR_PART_POS = new Vector3(-1.444271f, 0.2450047f, 1.8f);
 	
 	public GameObject bg1GO;
 	public GameObject bg2GO;
@@ -55,7 +55,7 @@ public class FishMarketStageScript : StageScript
 			bg2GO.transform.localPosition = BG2_POS;
 			bg3GO.transform.localPosition = BG3_POS;
 			bg3GO.transform.localScale = BG3_SCALE;
-			leftPillarPartGO.transform.localPosition = LEFT_PILLAR_PART;
+			leftPillarPartGO.transform.localPosition = LEFT_PILLAR_PART_POS;
 		}
 
 		boss = PlayScene.instance.GetBoss();

@@ -30,8 +30,8 @@ public class FishMarketThrowingScript : StageObjectScript
 	protected float cameraDist;
 	protected Transform cameraT;
 	protected float cameraRatio = 1.0f;
-	protected float differenceX;
-	protected float differenceY;
+	protected float velocityX;
+	protected float velocityY;
 	
 	protected override void Start()
 	{
@@ -93,7 +93,7 @@ public class FishMarketThrowingScript : StageObjectScript
 			// Detaching from the hand lets the item fly in world space instead of following the
 			// boss.
 			transform.parent = null;
-			transform.position -= new Vector3(differenceX * deltaTime, differenceY * deltaTime, 0.0f);
+			transform.position -= new Vector3(velocityX * deltaTime, velocityY * deltaTime, 0.0f);
 			transform.localScale += new Vector3(scaleDifference/timeToHit*deltaTime, scaleDifference/timeToHit*deltaTime, 0.0f);
 			if(hitTimer >= timeToHit)
 			{
@@ -167,7 +167,7 @@ public class FishMarketThrowingScript : StageObjectScript
 		}
 		
 		// Shake the camera.
-		PlayScene.instance.mainCameraScript.shakeCamera(MAX_SWIPE_TIME, 0.03f);
+		PlayScene.instance.mainCameraScript.shakeCamera(1f, 0.03f);
 			
 		// lose coins.
 		float coinsToRemove = 0.0f;
@@ -220,8 +220,8 @@ public class FishMarketThrowingScript : StageObjectScript
 		{
 			// Speeds are chosen so the item travels from its position to a random point near the
 			// screen centre in timeToHit seconds; x is widened by the aspect ratio.
-			differenceX = (cameraRatio*Random.Range(-0.8f, 0.8f) + transform.position.x)/timeToHit;
-			differenceY = (Random.Range(-0.8f, 0.8f) + transform.position.y)/timeToHit;
+			velocityX = (cameraRatio*Random.Range(-0.8f, 0.8f) + transform.position.x)/timeToHit;
+			velocityY = (Random.Range(-0.8f, 0.8f) + transform.position.y)/timeToHit;
 			mode = Mode.Attacking;
 			if(boss != null && transform.parent == PlayScene.instance.GetBossLeftHandTransform())
 			{

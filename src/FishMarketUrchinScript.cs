@@ -4,8 +4,8 @@ public class FishMarketUrchinScript : MonoBehaviour
 {
 	protected bool attached = false;
 	protected BossScript boss;
-	protected float differenceX;
-	protected float differenceY;
+	protected float velocityX;
+	protected float velocityY;
 	protected float timeToThrowBack = 0.3f;
 	protected float extraScale = 1.0f;
 	
@@ -18,8 +18,8 @@ public class FishMarketUrchinScript : MonoBehaviour
 		transform.localScale += Vector3.one * extraScale;
 		// It aims at the boss head with up to 20 percent random error, covering the distance in
 		// timeToThrowBack seconds.
-		differenceX = (boss.head.transform.position.x - transform.position.x) * Random.Range(0.8f, 1.2f)/timeToThrowBack;
-		differenceY = (boss.head.transform.position.y - transform.position.y) * Random.Range(0.8f, 1.2f)/timeToThrowBack;
+		velocityX = (boss.head.transform.position.x - transform.position.x) * Random.Range(0.8f, 1.2f)/timeToThrowBack;
+		velocityY = (boss.head.transform.position.y - transform.position.y) * Random.Range(0.8f, 1.2f)/timeToThrowBack;
 	}
 	
 	protected virtual void Update()
@@ -29,7 +29,7 @@ public class FishMarketUrchinScript : MonoBehaviour
 		{
 			transform.Rotate(Vector3.forward * 360.0f * deltaTime);
 			
-			transform.position += new Vector3(differenceX * deltaTime, differenceY * deltaTime, 0.0f);
+			transform.position += new Vector3(velocityX * deltaTime, velocityY * deltaTime, 0.0f);
 			// Shrinks back by extraScale over timeToThrowBack, so it reaches its normal size as it
 			// reaches the head.
 			transform.localScale -= new Vector3(extraScale/timeToThrowBack*deltaTime, extraScale/timeToThrowBack*deltaTime, 0.0f);

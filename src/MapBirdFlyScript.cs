@@ -66,14 +66,13 @@ public class MapBirdFlyScript : MonoBehaviour {
             newStartPos.y += newY;//Add it to the startPosition
             transform.position = newStartPos;//to set the number, the game must use the Transform funtion
 
-            // Despite the name this is a duration in seconds; with 4 and plusOrMinus 1 each pass
-            // takes 3 to 5 seconds.
-            float speed = travalTime;//This gets how small we want to change the fly time Per event
+            // With 4 and plusOrMinus 1 each pass takes 3 to 5 seconds.
+            float flyTime = travalTime;//This gets how small we want to change the fly time Per event
 
-            speed += Random.Range(-plusOrMinus, plusOrMinus);//This can make the flying time a bit faster/slower
-            GHTool.MoveBy(gameObject, MoveBy, speed);// Moves the Bird based on the amount of travel and the new time
+            flyTime += Random.Range(-plusOrMinus, plusOrMinus);//This can make the flying time a bit faster/slower
+            GHTool.MoveBy(gameObject, MoveBy, flyTime);// Moves the Bird based on the amount of travel and the new time
             // Waiting exactly the move time makes the next respawn happen as the move ends.
-            yield return new WaitForSeconds(speed);// Waits to Restart this Function for the Time it Takes for the Bird to Travel accross Screen
+            yield return new WaitForSeconds(flyTime);// Waits to Restart this Function for the Time it Takes for the Bird to Travel accross Screen
         }
     }
 }

@@ -33,23 +33,22 @@ public class MapSpaceBotScript : MonoBehaviour {
     private void FixTweenerLocation()
     {
         // Moves the named path so it starts at the bot's current position and keeps the bot's z.
-        Vector3[] origniPath = iTweenPath.GetPath(pathName);
-        Vector3 correctionDist = Vector3.zero;
+        Vector3[] originalPath = iTweenPath.GetPath(pathName);
         //get the differece between the original path start and the charectors current distance
-        correctionDist = origniPath[0] - transform.position;
+        Vector3 correctionDist = originalPath[0] - transform.position;
         //Z distance is not changed
         correctionDist.z = 0;
         //orginal z
         float originalZ = transform.position.z;
 
         //got through all the points and store it back in the tweener maker to be used later
-        for (int i = 0; i < origniPath.Length; i++)
+        for (int i = 0; i < originalPath.Length; i++)
         {
-            origniPath[i] = origniPath[i] - correctionDist;
-            origniPath[i].z = originalZ;
+            originalPath[i] = originalPath[i] - correctionDist;
+            originalPath[i].z = originalZ;
             // Writes the shifted nodes back into the shared path, so every user of that name sees
             // the move.
-            iTweenPath.paths[pathName.ToLower()].nodes[i] = origniPath[i];
+            iTweenPath.paths[pathName.ToLower()].nodes[i] = originalPath[i];
         }
     }
 

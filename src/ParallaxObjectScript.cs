@@ -10,8 +10,7 @@ public class ParallaxObjectScript : MonoBehaviour {
 	public void updateCameraMove (Vector3 cameraDisplacement) {
 		// Ignore the screen turned off version
 		if(this != null && transform != null){
-			Vector3 newParalaxMove = cameraDisplacement*parallaxAmount;
-			transform.position += newParalaxMove;
+			transform.position += cameraDisplacement*parallaxAmount;
 		}
 	}
 }
