@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 public class StageTests : System.IDisposable {
-	// Every stage-object job runs without an error.
+	// No test logs an error.
 	public void Dispose() {
 		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}

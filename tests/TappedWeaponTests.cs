@@ -2,16 +2,16 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class Weapon2Tests : IDisposable {
+public class TappedWeaponTests : IDisposable {
 	static readonly Vector3 AT = new Vector3(0.8f, 0, 0);
 
-	// Every weapon job runs without an error.
+	// No test logs an error.
 	public void Dispose() {
 		GameModel.isRatedR = false;
 		Assert.DoesNotContain(Host.Logs, iLog => iLog.StartsWith("Error"));
 	}
 
-	// The play scene with its boss; the floor holds the boss up (contacts are the host's part).
+	// The play scene with its boss; the floor would hold the boss up (contacts are the host's part).
 	static BossScript Boot() {
 		BossScript boss = TestPlayScene.Boot().GetBoss();
 		foreach (Rigidbody part in boss.GetComponentsInChildren<Rigidbody>()) {
@@ -32,7 +32,7 @@ public class Weapon2Tests : IDisposable {
 		return Tap(AT, iWeaponID.ToString());
 	}
 
-	static GameObject Wall() {
+	static GameObject Floor() {
 		return PlayScene.instance.GetCurrentStage().transform.Find("BottomWall").gameObject;
 	}
 
@@ -47,7 +47,7 @@ public class Weapon2Tests : IDisposable {
 		while (hammer.transform.position.y > PlayScene.instance.getStageFloorY()) {
 			Host.Frame();
 		}
-		Host.Collide(hammer, Wall());
+		Host.Collide(hammer, Floor());
 		Assert.True(body.isKinematic);
 
 		// Grabbed once the launch lets go of it; it spins up after a second of dragging.
@@ -79,7 +79,7 @@ public class Weapon2Tests : IDisposable {
 		GameObject hammer = Launch(WeaponID.ThorsHammer);
 		GameObject head = hammer.transform.Find("HammerHead").gameObject, body = boss.body.gameObject;
 		Host.Frame();
-		Host.Collide(hammer, Wall());
+		Host.Collide(hammer, Floor());
 		Host.Run(0.5f);
 		Vector3 at = hammer.transform.position;
 		TestPlayScene.Touch(at, true);
@@ -94,7 +94,7 @@ public class Weapon2Tests : IDisposable {
 
 		TestPlayScene.Touch(at, false);
 		Assert.False(hammer.rigidbody.freezeRotation);
-		Host.Collide(hammer, Wall());
+		Host.Collide(hammer, Floor());
 		Host.Run(1.1f);
 		Host.Collide(head, body);
 		Assert.Equal(180, boss.hitPoints);
@@ -228,7 +228,6 @@ public class Weapon2Tests : IDisposable {
 		Assert.NotNull(GameObject.Find("FastFoodDestroyEffect(Clone)"));
 		Assert.Equal(1.1f, boss.body.transform.localScale.x, 3);
 		Assert.Equal(BossExpression.Chewing, boss.bossExpression);
-		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
@@ -244,7 +243,7 @@ public class Weapon2Tests : IDisposable {
 		Assert.Equal(190, boss.hitPoints);
 		Assert.Equal(Vector3.zero, boss.body.rigidbody.angularVelocity);
 
-		Host.Collide(ice, Wall());
+		Host.Collide(ice, Floor());
 		Host.Run(0.5f);
 		Host.Collide(ice, boss.body.gameObject);
 		Host.Frame();
@@ -254,7 +253,6 @@ public class Weapon2Tests : IDisposable {
 		Assert.Equal(ObjectiveState.Completed, GameModel.instance.GetObjectiveInfo(ObjectiveID.Objective15).objectiveState);
 		Host.Run(0.6f);
 		Assert.True(ice == null);
-		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
@@ -281,7 +279,6 @@ public class Weapon2Tests : IDisposable {
 		Assert.InRange(mouse.position.x, -0.7f, -0.5f);
 		Host.Run(7f);
 		Assert.True(mouse == null);
-		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
