@@ -135,7 +135,7 @@ public class IAPPromotionPanelScript : MonoBehaviour {
     /// <summary>
     /// Rebuilds every text in the new language whether or not the timer was ever started.
     /// </summary>
-    private void ChangedLanguageHandler(Language ilangugae) {
+    private void ChangedLanguageHandler(Language iLanguage) {
         SetFonts();
     }
 }
